@@ -1,0 +1,19 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class IfCarIs : MonoBehaviour
+{
+    public Marketing marketing;
+    public string car;
+
+    /// <summary>
+    /// Checked every frame, so the children follow the selected bus without any event.
+    /// </summary>
+    private void Update()
+    {
+        foreach (Transform go in transform)
+        {
+            go.gameObject.SetActive(GameConfigs.Busses[marketing.selectedBusIndex] == car);
+        }
+    }
+}
