@@ -1,7 +1,4 @@
 using UnityEngine;
-using UnityEngine.Rendering;
-using UnityEngine.Rendering.PostProcessing;
-using UmbraEvolution.Helpers;
 
 public class CameraFar : MonoBehaviour
 {

@@ -1,6 +1,5 @@
 using Ralleria;
 using Ralleria.Managers;
-using Ralleria.UI;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -144,17 +144,17 @@ public class GameConfigs
     };
 
 
-    public static string[] Scenes = new string[] { };
+    public static string[] Scenes => Levels;
 
-    public static string[] FreeMaps = new string[] { };
+    public static string[] FreeMaps = new string[] { "1" };
 
-    public static string[] FreeMapScenes = new string[] { };
+    public static string[] FreeMapScenes = new string[] { "1" };
 
-    public static string[] FreeMapOpenLevel = new string[] { };
+    public static string[] FreeMapOpenLevel = new string[] { "st1" };
 
     public static string MainMenuScene = "0-MENU";
 
-    public static int[] FreeMapPrices = new int[] { };
+    public static int[] FreeMapPrices = new int[] { 5000 };
 
     /// <summary>
     /// Number of levels per area in Levels; these must match the block sizes there, since 24 + 20 +
@@ -302,7 +302,7 @@ public class GameConfigs
     }
 
     /// <summary>
-    /// FreeMaps is empty here, so this returns -1 until entries are added.
+    /// Returns -1 when the name is not a free map.
     /// </summary>
     public static int GetFreeMapID(string name)
     {

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 
 using Ralleria.Managers;
-using DG.Tweening;
 using Ralleria;
 
 public class IAPStarterOzel : MonoBehaviour

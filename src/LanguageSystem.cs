@@ -117,6 +117,18 @@ public class LanguageSystem : SingletonBehaviour<LanguageSystem>
         return key;
     }
 
+    /// <summary> Anahtarın satırı: her dil için bir çeviri, 0. sütun İngilizce anahtarın kendisi. Bulunamayan çeviri yerine anahtar gelir. </summary>
+    public string[] FindTranslations(string key)
+    {
+        string[] value;
+        if (!SortedData.TryGetValue(key, out value))
+        {
+            Debug.LogError(PreLog + " Translation Not Found: " + key);
+            value = new string[0];
+        }
+        return AvailableLanguages.Select(l => (int)l < value.Length ? value[(int)l] : key).ToArray();
+    }
+
 
     void FindSceneTextComponents()
     {

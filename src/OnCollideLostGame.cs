@@ -4,7 +4,7 @@ public class OnCollideLostGame : MonoBehaviour {
     private void OnCollisionEnter(Collision collision) {
         // Any collision loses the level, unless no start point is active.
         if (StartPointScript.activeScript != null) {
-            StartPointScript.activeScript.Lose();
+            StartPointScript.activeScript.Lose(Reason.collide);
         }
     }
 }

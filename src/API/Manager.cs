@@ -2,8 +2,6 @@ using Proyecto26;
 using RSG;
 using System;
 using System.Diagnostics.CodeAnalysis;
-using UnityEngine.Assertions;
-using UnityEngine.Networking;
 using UnityEngine;
 
 namespace API {
@@ -22,6 +20,11 @@ namespace API {
         public static string Token {
             get => cryptedToken; internal set => cryptedToken = value;
         }
+
+        /// <summary>
+        /// Address the rcp2/ routes are built on; a host points it at its own server.
+        /// </summary>
+        public static string BaseAddress = "https://api.gameserver.example/rcp2/";
 
         /// <summary>
         /// When parsing fails, the error text is resp.Error if set, else the exception message and
@@ -105,26 +108,26 @@ namespace API {
         }
 
         public static IPromise<Response> GetConfiguration() { 
-            return Get<Response>("https://api.gameserver.example/rcp2/get_server_configuration");
+            return Get<Response>(BaseAddress + "get_server_configuration");
         }
 
         public static IPromise<Response> SetUserData(Request request) {
-            return Post<Response>("https://api.gameserver.example/rcp2/set_this_user", request);
+            return Post<Response>(BaseAddress + "set_this_user", request);
         }
 
         /// <summary>
         /// Reading user data still uses POST, so the request fields travel in the form body.
         /// </summary>
         public static IPromise<Response> GetUserData(Request request) {
-            return Post<Response>("https://api.gameserver.example/rcp2/get_this_user", request);
+            return Post<Response>(BaseAddress + "get_this_user", request);
         }
 
         public static IPromise<Response> GetAllSurveys() { 
-            return Get<Response>("https://api.gameserver.example/rcp2/get_all_surveys");
+            return Get<Response>(BaseAddress + "get_all_surveys");
         }
 
         public static IPromise<Response> SendVote(Request request) { 
-            return Post<Response>("https://api.gameserver.example/rcp2/set_user_survey_vote", request);
+            return Post<Response>(BaseAddress + "set_user_survey_vote", request);
         }
     }
 }

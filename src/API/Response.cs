@@ -33,7 +33,7 @@ namespace API {
 
             var result = (helper.Text ?? "{}").FromJson<TResponse>();
             result.Raw = helper.Text;
-            result.Json = JToken.Parse(result.Text);
+            result.Text = helper.Text;
 
             return result;
         }

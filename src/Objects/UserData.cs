@@ -104,8 +104,8 @@ namespace Objects
             }
             set
             {
-                // The parsed result is discarded and Database.Instance is left unchanged, so
-                // assignments have no effect on game data.
+                // Each Database property writes its own PlayerPrefs key, so deserializing applies
+                // the state the JSON carries.
                 Database newdata = Utils.FromJson<Database>(value);
             }
         }

@@ -9,13 +9,25 @@ using UnityEngine.Events;
 namespace Ralleria
 {
     /// <summary>
+    /// What AdsManager asks of a module: AdsModule and AdsModule&lt;T&gt; both implement it.
+    /// </summary>
+    public interface IAdsModule
+    {
+        UnityEvent OnRewarded { get; }
+        void ShowBanner();
+        void HideBanner();
+        void ShowInters();
+        void ShowReward();
+    }
+
+    /// <summary>
     /// Each call is passed on to every module in Modules, in list order; with no modules registered
     /// it does nothing.
     /// </summary>
     public class AdsManager : SingletonBehaviour<AdsManager>
     {
 
-        public static List<AdsModule> Modules = new List<AdsModule>();
+        public static List<IAdsModule> Modules = new List<IAdsModule>();
         void Start()
         {
 

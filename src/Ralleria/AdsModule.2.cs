@@ -39,6 +39,7 @@ namespace Ralleria
 
         protected bool BannerLoadWaiting = false, IntersLoadWaiting = false, RewardLoadWaiting = false;
         public UnityEvent OnRewarded;
+        UnityEvent IAdsModule.OnRewarded => OnRewarded;
 
         protected override void Awake()
         {

@@ -54,6 +54,7 @@ namespace Ralleria
         public bool AdsDisabled => !Database.Instance.ADSEnabled;
 
         public UnityEvent OnRewarded;
+        UnityEvent IAdsModule.OnRewarded => OnRewarded;
 
         /// <summary>
         /// Registers with AdsManager so the manager can reach every live module. OnDestroy removes

@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using OneSignalPush.MiniJSON;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -82,10 +81,10 @@ namespace Ralleria.Managers
             {
                 // Translation index 0 is skipped because English uses the raw Title and Message;
                 // the lists need at least 12 entries or indexing throws.
-                var titles = Dil.Instance.FindTranslations(notif.Title);
-                var messages = Dil.Instance.FindTranslations(notif.Message);
+                var titles = SingletonBehaviour<LanguageSystem>.Instance.FindTranslations(notif.Title);
+                var messages = SingletonBehaviour<LanguageSystem>.Instance.FindTranslations(notif.Message);
                 // Keys must match OneSignal language codes; the order of indices 1 to 11 must
-                // match Dil's language order.
+                // match LanguageSystem.Language's order.
                 var headings = new Dictionary<string, string>()
                 {
                     {"en", notif.Title},

@@ -1,0 +1,9 @@
+using System;
+
+public static class SafeDateTime
+{
+    public static DateTime UtcNow
+    {
+        get { return DateTime.UtcNow; }
+    }
+}
