@@ -22,10 +22,6 @@ public class IAPMarketing : MonoBehaviour, IStoreListener
     void Awake()
     {
         instance = this;
-    }
-
-    void Start()
-    {
         ConfigurationBuilder builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
         foreach (IAPItem item in IAPItemList.Instance.Items)
         {

@@ -22,6 +22,8 @@ public abstract class TestBase
         VideoOdul.ButunOduller.Clear();
         Ralleria.Managers.GameManager.AppStarted = false;
         StartPointScript.activeScript = null;
+        GooglePlayGames.PlayGamesPlatform.Reset();
+        API.Manager.BaseAddress = "http://127.0.0.1:1/rcp2/";
         typeof(Database).GetField("PearlChanged", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
     }
 

@@ -18,18 +18,14 @@ namespace GooglePlayGames
         static PlayGamesPlatform instance;
         public static PlayGamesPlatform Instance => instance ?? (instance = new PlayGamesPlatform());
 
-        /// <summary>Forgets the signed-in player, saved games, achievements and screens (a new install).</summary>
+        /// <summary>A fresh platform for a fresh world: no player named or signed in, no saves, achievements or screens.</summary>
         public static void Reset()
         {
             instance = null;
             HostPlayer = null;
         }
 
-        public static PlayGamesPlatform Activate()
-        {
-            Social.Active = Instance;
-            return Instance;
-        }
+        public static void Activate() => Social.Active = Instance;
 
         readonly PlayGamesLocalUser user = new PlayGamesLocalUser();
         readonly SavedGames savedGames;
@@ -42,19 +38,11 @@ namespace GooglePlayGames
 
         PlayGamesPlatform()
         {
-            savedGames = new SavedGames(user);
+            savedGames = new SavedGames(user, ShownScreens);
         }
 
         public ILocalUser localUser => user;
         public ISavedGameClient SavedGame => savedGames;
-
-        public void Authenticate(Action<bool> callback)
-        {
-            user.Player = HostPlayer;
-            if (HostPlayer == null)
-                Debug.Log("[PlayGames] sign-in refused: no player");
-            callback?.Invoke(HostPlayer != null);
-        }
 
         public string GetUserId() => user.Player?.Id;
         public string GetUserDisplayName() => user.Player?.Name;
@@ -124,7 +112,13 @@ namespace GooglePlayGames
         public string id => Player?.Id;
         public string userName => Player?.Name;
 
-        public void Authenticate(Action<bool> callback) => PlayGamesPlatform.Instance.Authenticate(callback);
+        public void Authenticate(Action<bool> callback)
+        {
+            Player = PlayGamesPlatform.HostPlayer;
+            if (Player == null)
+                Debug.Log("[PlayGames] sign-in refused: no player");
+            callback(Player != null);
+        }
     }
 
     /// <summary>An achievement of the game on the platform with the player's progress in it.</summary>

@@ -65,11 +65,13 @@ namespace GooglePlayGames.BasicApi.SavedGame
         readonly ILocalUser user;
         // player id -> slot name -> save
         readonly Dictionary<string, Dictionary<string, SavedGameSlot>> saves = new Dictionary<string, Dictionary<string, SavedGameSlot>>();
+        readonly List<string> shownScreens;
         Action<SelectUIStatus, ISavedGameMetadata> picker;
 
-        public SavedGames(ILocalUser user)
+        public SavedGames(ILocalUser user, List<string> shownScreens)
         {
             this.user = user;
+            this.shownScreens = shownScreens;
         }
 
         Dictionary<string, SavedGameSlot> Slots()
@@ -125,7 +127,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
                 callback(SelectUIStatus.UserClosedUI, null);
                 return;
             }
-            PlayGamesPlatform.Instance.ShownScreens.Add("saved games");
+            shownScreens.Add("saved games");
             picker = callback;
         }
 
