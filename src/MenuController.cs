@@ -161,7 +161,7 @@ public class MenuController : MonoBehaviour
     public void SetDefaults()
     {
         Database data = Database.Instance;
-        if (!data.Mute)
+        if (data.Mute)
         {
             this.ToogleMute();
         }

@@ -23,9 +23,7 @@ public class PlatformTests : TestBase
 
     public PlatformTests()
     {
-        PlayGamesPlatform.Reset();
         UnityPurchasing.Reset();
-        API.Manager.BaseAddress = "http://127.0.0.1:9/rcp2/";
         Application.logMessageReceived += (text, stack, type) => logs.Add(text);
     }
 

@@ -23,6 +23,7 @@ public abstract class TestBase
         Ralleria.Managers.GameManager.AppStarted = false;
         StartPointScript.activeScript = null;
         GooglePlayGames.PlayGamesPlatform.Reset();
+        UnityEngine.Purchasing.UnityPurchasing.Reset();
         API.Manager.BaseAddress = "http://127.0.0.1:1/rcp2/";
         typeof(Database).GetField("PearlChanged", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
     }

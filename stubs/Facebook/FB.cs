@@ -28,6 +28,14 @@ namespace Facebook.Unity
         /// <summary> "ActivateApp" for each activation, the event name for each app event. </summary>
         public static readonly List<string> AppEvents = new List<string>();
 
+        /// <summary> A fresh install for the next run (the host resets between tests). </summary>
+        public static void Reset()
+        {
+            IsInitialized = false;
+            AppEvents.Clear();
+            AccessToken.CurrentAccessToken = null;
+        }
+
         public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null)
         {
             IsInitialized = true;

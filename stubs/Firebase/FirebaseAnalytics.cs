@@ -25,6 +25,13 @@ namespace Firebase.Analytics
         /// <summary> Events collected, in order: name and parameters. </summary>
         public static readonly List<(string Name, Parameter[] Parameters)> Events = new List<(string, Parameter[])>();
 
+        /// <summary> A fresh install for the next run (the host resets between tests). </summary>
+        public static void Reset()
+        {
+            CollectionEnabled = true;
+            Events.Clear();
+        }
+
         public static void SetAnalyticsCollectionEnabled(bool enabled)
         {
             CollectionEnabled = enabled;

@@ -50,6 +50,17 @@ namespace Firebase.Invites
         public static readonly List<Invite> SentInvites = new List<Invite>();
         public static readonly List<string> ConvertedInvitations = new List<string>();
 
+        /// <summary> A fresh install for the next run (the host resets between tests). </summary>
+        public static void Reset()
+        {
+            InviteReceived = null;
+            InviteNotReceived = null;
+            ErrorReceived = null;
+            PickedRecipients.Clear();
+            SentInvites.Clear();
+            ConvertedInvitations.Clear();
+        }
+
         public static Task<SendInviteResult> SendInviteAsync(Invite invite)
         {
             var ids = PickedRecipients.Select(r => Guid.NewGuid().ToString("N")).ToList();

@@ -71,7 +71,7 @@ namespace GoogleMobileAds.Api
 
     public class RewardBasedVideoAd : AdView
     {
-        public static RewardBasedVideoAd Instance { get; private set; } = new RewardBasedVideoAd();
+        public static RewardBasedVideoAd Instance { get; internal set; } = new RewardBasedVideoAd();
 
         public event EventHandler<EventArgs> OnAdStarted;
         public event EventHandler<Reward> OnAdRewarded;

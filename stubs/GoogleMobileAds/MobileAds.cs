@@ -13,6 +13,14 @@ namespace GoogleMobileAds.Api
         /// <summary> What was put on screen, in order: "Banner show unit", "Banner hide unit", "Interstitial unit", "Rewarded unit". </summary>
         public static readonly List<string> Displayed = new List<string>();
 
+        /// <summary> A fresh install for the next run (the host resets between tests). </summary>
+        public static void Reset()
+        {
+            AppId = null;
+            Displayed.Clear();
+            RewardBasedVideoAd.Instance = new RewardBasedVideoAd();
+        }
+
         public static void Initialize(string appId)
         {
             AppId = appId;

@@ -62,6 +62,15 @@ public class OneSignal
     static NotificationOpened notificationOpened;
     static IdsAvailableCallback idsAvailable;
 
+    /// <summary> A fresh install for the next run (the host resets between tests). </summary>
+    public static void Reset()
+    {
+        AppId = PlayerId = Email = pushToken = null;
+        notificationOpened = null;
+        idsAvailable = null;
+        Notifications.Clear();
+    }
+
     public static UnityBuilder StartInit(string appId)
     {
         AppId = appId;
