@@ -67,7 +67,7 @@ public class ChestTimer : MonoBehaviour
     {
         // Uses the same offset as the lock. For example, 8 h 0 m 0 s gives 28800 seconds.
         int delayInSeconds = Fark_Saniye + Fark_Dakika * 60 + Fark_Saat * 3600;
-        NotificationManager.Instance.SendToOwn(new Objects.Notification() { TemplateId = OneSignalTemplateId, DelaySeconds = delayInSeconds });
+        NotificationManager.Instance.SendToOwn(new Objects.Notification() { TemplateId = OneSignalTemplateId, Title = ChestNotificationTitle, Message = ChestNotificationMessage, DelaySeconds = delayInSeconds });
     }
 
     //Button from Editor

@@ -23,7 +23,6 @@ public class PlatformTests : TestBase
 
     public PlatformTests()
     {
-        UnityPurchasing.Reset();
         Application.logMessageReceived += (text, stack, type) => logs.Add(text);
     }
 

@@ -22,7 +22,6 @@ public class ServerTests : TestBase, IDisposable
         int port = Server.FreePort();
         server.Start(port);
         Manager.BaseAddress = $"http://127.0.0.1:{port}/rcp2/";
-        PlayGamesPlatform.Reset();
         Application.logMessageReceived += (text, stack, type) => log.Add(text);
     }
 

@@ -21,11 +21,6 @@ public class ServicesTests : TestBase
 
     public ServicesTests()
     {
-        MobileAds.Reset();
-        FirebaseAnalytics.Reset();
-        FirebaseInvites.Reset();
-        FB.Reset();
-        OneSignal.Reset();
         Application.logMessageReceived += (text, stack, type) => log.Add(text);
     }
 
@@ -131,14 +126,15 @@ public class ServicesTests : TestBase
         Assert.Equal(new[] { id }, (List<string>)sent["include_player_ids"]);
         Assert.Contains(log, l => l.StartsWith("Notification posted successful! Delayed by about 28800") && l.Contains("\"recipients\":1"));
 
-        UnityHost.Do(() => NotificationManager.Instance.SendToOwn(new Notification { Title = chest.ChestNotificationTitle, Message = chest.ChestNotificationMessage }));
+        chest.OneSignalTemplateId = string.Empty;
+        UnityHost.Do(chest.Kullan);
         sent = OneSignal.Notifications.Last();
         var headings = (Dictionary<string, string>)sent["headings"];
         var contents = (Dictionary<string, string>)sent["contents"];
-        Assert.All(headings.Values, h => Assert.Equal("Real Car Parking 2", h));
+        Assert.All(headings.Values, h => Assert.Equal(chest.ChestNotificationTitle, h));
         Assert.Equal(("Timed Chest Available Now", "Zamanlı Sandık Şimdi Hazır", "Forziere a tempo disponibile"), (contents["en"], contents["tr"], contents["it"]));
         Assert.Equal(12, contents.Count);
-        Assert.Contains("[LANG]  Translation Not Found: Real Car Parking 2", log);
+        Assert.Contains("[LANG]  Translation Not Found: " + chest.ChestNotificationTitle, log);
         Assert.Equal(2, log.Count(l => l.StartsWith("Notification posted successful!")));
     }
 
@@ -228,7 +224,7 @@ public class ServicesTests : TestBase
         UnityHost.Step();
         var invite = FirebaseInvites.SentInvites.Single();
         Assert.Equal(
-            ("Real Car Parking 2", "Real Car Parking 2", "You really have to try this Game", "You really have to try this Game", "Install"),
+            (invites.InviteTitle, invites.InviteTitle, invites.InviteMessage, invites.InviteMessage, "Install"),
             (invite.TitleText, invite.EmailSubjectText, invite.MessageText, invite.DescriptionText, invite.CallToActionText));
         Assert.Equal(("https://cdn.example/invite.jpg", "https://invite.example/install"), (invite.CustomImageUrl.AbsoluteUri, invite.DeepLinkUrl.AbsoluteUri));
         Assert.Equal("<a href='https://invite.example/install'>Play</a>", invite.EmailContentHtml);

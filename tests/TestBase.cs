@@ -24,6 +24,11 @@ public abstract class TestBase
         StartPointScript.activeScript = null;
         GooglePlayGames.PlayGamesPlatform.Reset();
         UnityEngine.Purchasing.UnityPurchasing.Reset();
+        GoogleMobileAds.Api.MobileAds.Reset();
+        Firebase.Analytics.FirebaseAnalytics.Reset();
+        Firebase.Invites.FirebaseInvites.Reset();
+        Facebook.Unity.FB.Reset();
+        OneSignal.Reset();
         API.Manager.BaseAddress = "http://127.0.0.1:1/rcp2/";
         typeof(Database).GetField("PearlChanged", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
     }
