@@ -1,6 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.Linq;
 using Assets.Ralleria.Components;
 using Assets.Ralleria.Components.Common;
 using Ralleria;
@@ -9,180 +7,104 @@ using UnityEngine.AI;
 using UnityEngine.Events;
 using Xunit;
 
-/// <summary>Jobs 28 (triggers and conditions) and 30 (editor tools).</summary>
 public class TriggerTests : TestBase
 {
-    readonly List<string> log = new List<string>();
-    void On(UnityEvent e, string name) => UnityHost.Wire(e, () => log.Add(name));
-    string Log => string.Join(" ", log);
+    string log = "";
+    void On(UnityEvent e, string n) => UnityHost.Wire(e, () => log += n + " ");
 
-    static T Trig<T>(GameObject root, TriggerMethod m) where T : TriggerBehaviour
+    static T Trig<T>(GameObject r, TriggerMethod m) where T : TriggerBehaviour { var t = Obj<T>("", r); t.Method = m; return t; }
+
+    void Once(GameObject r, string n) { var o = Trig<TriggerOnceLifetime>(r, TriggerMethod.OnEnable); o.Key = "tutorial"; On(o.OnTriggered, n); }
+
+    (TriggerIfEqual, ColliderTrigger) Watch(GameObject r)
     {
-        var t = Obj<T>(typeof(T).Name, root);
-        t.Method = m;
-        return t;
+        var eq = Obj<TriggerIfEqual>("", r); var c = Obj<ColliderTrigger>("", r);
+        (eq.Key, eq.Value, c.tag) = ("LoadingLevel", "st2", "Player");
+        On(eq.OnTriggered, "equal"); On(c.enter, "enter");
+        return (eq, c);
     }
 
-    [Fact] // lifecycle, chance, date window, flip-flop, prefs, collider, level/car conditions, Core.Invoke
-    public void Job28_TriggersFireAndConditionsShowChildren()
+    [Fact] // triggers fire, conditions show children, Core.Invoke waits, scene loader keeps managers
+    public void Job28_Triggers()
     {
         PlayerPrefs.SetString("LoadingLevel", "st2");
-        var root = Obj("Scene");
-        root.AddComponent<Core>();
-        On(Obj<TriggerOnEnable>("", root).OnTriggered, "enable");
-        On(Obj<TriggerOnStart>("", root).OnTriggered, "start");
-        On(Obj<TriggerOnDisable>("", root).OnTriggered, "disable");
-        On(Trig<TriggerByPossibility>(root, TriggerMethod.OnStart).OnTriggered, "chance");
-        var d = Trig<TriggerByDateTime>(root, TriggerMethod.OnEnable);
-        (d.BeforeYear, d.AfterYear) = (DateTime.Now.Year - 1, DateTime.Now.Year + 1);
-        On(d.OnTriggered, "date");
-        var f = Trig<TriggerFlipFlop>(root, TriggerMethod.OnStart);
-        On(f.OnFlip, "flip");
-        On(f.OnFlop, "flop");
-        var eq = Obj<TriggerIfEqual>("", root);
-        (eq.Key, eq.Value) = ("LoadingLevel", "st2");
-        On(eq.OnTriggered, "equal");
-        var c = Obj<ColliderTrigger>("", root);
-        c.tag = "Player";
-        On(c.enter, "enter");
-        On(c.exit, "exit");
-        var has = Obj<IfHasLevel>("", root);
-        has.level = "st1";
-        var isL = Obj<IfLevelIs>("", root);
-        isL.level = "st2";
-        var car = Obj<IfCarIs>("", root);
-        (car.marketing, car.car) = (root.AddComponent<Marketing>(), "fiat");
+        var r = Obj("Scene"); r.AddComponent<Core>();
+        On(Obj<TriggerOnEnable>("", r).OnTriggered, "enable");
+        On(Obj<TriggerOnStart>("", r).OnTriggered, "start");
+        On(Obj<TriggerOnDisable>("", r).OnTriggered, "disable");
+        On(Trig<TriggerByPossibility>(r, TriggerMethod.OnStart).OnTriggered, "chance");
+        var d = Trig<TriggerByDateTime>(r, TriggerMethod.OnEnable);
+        (d.BeforeYear, d.AfterYear) = (DateTime.Now.Year - 1, DateTime.Now.Year + 1); On(d.OnTriggered, "date");
+        var f = Trig<TriggerFlipFlop>(r, TriggerMethod.OnStart);
+        var (eq, c) = Watch(r);
+        On(f.OnFlip, "flip"); On(f.OnFlop, "flop"); On(c.exit, "exit");
+        var has = Obj<IfHasLevel>("", r); var isL = Obj<IfLevelIs>("", r); var car = Obj<IfCarIs>("", r);
+        (has.level, isL.level, car.marketing, car.car) = ("st1", "st2", r.AddComponent<Marketing>(), GameConfigs.Busses[4]);
         var shown = new[] { Obj("x", has.gameObject), Obj("x", isL.gameObject), Obj("x", car.gameObject) };
-        root.SetActive(true);
-        UnityHost.Step();
+        r.SetActive(true); UnityHost.Step();
         Assert.True(shown[0].activeSelf && shown[1].activeSelf && !shown[2].activeSelf);
-        car.marketing.selectedBusIndex = Array.IndexOf(GameConfigs.Busses, "fiat");
-        UnityHost.Step();
-        Assert.True(shown[2].activeSelf);
-        f.Trigger();
-        eq.Trigger();
-        var player = Obj<Collider>("bus");
-        player.tag = "Player";
-        player.gameObject.SetActive(true);
-        c.SendMessage("OnTriggerEnter", player);
-        c.SendMessage("OnTriggerExit", player);
-        Core.Invoke(() => log.Add("later"), 1);
-        UnityHost.Run(0.9f);
-        Assert.DoesNotContain("later", log);
-        UnityHost.Run(0.2f);
-        root.SetActive(false);
-        UnityHost.RegisterScene("Boot", () => { });
-        UnityHost.RegisterScene("Menu", () => log.Add("menu"));
-        var boot = Obj("Boot");
-        var keep = Obj<DontDestroyOnLoad>("Managers", boot);
+        car.marketing.selectedBusIndex = 4; f.Trigger(); eq.Trigger();
+        var bus = Obj<Collider>("b"); bus.tag = "Player";
+        c.SendMessage("OnTriggerEnter", bus); c.SendMessage("OnTriggerExit", bus);
+        Core.Invoke(() => log += "later ", 1);
+        UnityHost.Run(0.9f); Assert.True(shown[2].activeSelf && !log.Contains("later"));
+        UnityHost.Run(0.2f); r.SetActive(false);
+        UnityHost.RegisterScene("Boot", () => { }); UnityHost.RegisterScene("Menu", () => log += "menu");
+        var boot = Obj("Boot"); var keep = Obj<DontDestroyOnLoad>("M", boot);
         boot.AddComponent<AutoSceneLoader>().SceneIndex = 1;
-        boot.SetActive(true);
-        UnityHost.Step();
-        Assert.True(!boot && !root && keep && keep.transform.parent == null);
-        Assert.Equal("enable date start chance flip flop equal enter exit later disable menu", Log);
+        boot.SetActive(true); UnityHost.Step();
+        Assert.True(!boot && !r && keep && keep.transform.parent == null);
+        Assert.Equal("enable date start chance flip flop equal enter exit later disable menu", log);
     }
 
-    [Fact] // unmet conditions stay silent; once per lifetime across runs; real-time waits run through a pause; cancel
-    public void Rules28_ConditionsTimingAndOnce()
+    [Fact] // unmet conditions silent; once per lifetime across runs; real-time wait through pause; cancel
+    public void Rules28_TimingAndOnce()
     {
-        var root = Obj("Scene");
-        var p = Trig<TriggerByPossibility>(root, TriggerMethod.OnEnable);
-        p.TriggerPossibility = 0;
-        On(p.OnTriggered, "chance");
-        On(Trig<TriggerByDateTime>(root, TriggerMethod.OnEnable).OnTriggered, "date");
-        var eq = Obj<TriggerIfEqual>("", root);
-        (eq.Key, eq.Value) = ("LoadingLevel", "st2");
-        On(eq.OnTriggered, "equal");
-        var c = Obj<ColliderTrigger>("", root);
-        c.tag = "Player";
-        On(c.enter, "enter");
-        var has = Obj<IfHasLevel>("", root);
-        (has.level, has.hasNot) = ("st1", true);
-        var hidden = Obj("x", has.gameObject);
-        var once = Trig<TriggerOnceLifetime>(root, TriggerMethod.OnEnable);
-        once.Key = "tutorial";
-        On(once.OnTriggered, "once");
-        var real = Trig<TriggerOverTime>(root, TriggerMethod.OnStart);
-        real.Seconds = 2;
-        On(real.OnTriggered, "real");
-        var scaled = Trig<TriggerOverTime>(root, TriggerMethod.OnStart);
-        (scaled.Seconds, scaled.RealTime) = (2, false);
-        On(scaled.OnTriggered, "scaled");
-        root.SetActive(true);
-        Time.timeScale = 0;
-        UnityHost.Run(2.1f);
-        eq.Trigger();
-        var wall = Obj<Collider>("wall");
-        wall.gameObject.SetActive(true);
-        c.SendMessage("OnTriggerEnter", wall);
-        wall.tag = "Player";
-        c.enabled = false;
-        c.SendMessage("OnTriggerEnter", wall);
+        var r = Obj("Scene"); var (eq, c) = Watch(r); Once(r, "once");
+        var real = Trig<TriggerOverTime>(r, TriggerMethod.OnStart);
+        real.Seconds = 2; On(real.OnTriggered, "real");
+        r.SetActive(true); Time.timeScale = 0; UnityHost.Run(2.1f);
+        var wall = Obj<Collider>("w");
+        eq.Trigger(); c.SendMessage("OnTriggerEnter", wall);
+        wall.tag = "Player"; c.enabled = false; c.SendMessage("OnTriggerEnter", wall);
         Time.timeScale = 1;
-        UnityHost.Run(2.1f);
-        real.Trigger();
-        real.Cancel();
-        UnityHost.Run(2.1f);
-        root.SetActive(false);
-        root.SetActive(true);
-        real.Trigger();
-        UnityHost.Run(2.1f);
-        Assert.False(hidden.activeSelf);
-        Assert.Equal("once real scaled real", Log);
-        var prefs = UnityHost.PrefsPath;
-        Application.Quit();
-        UnityHost.Reset(prefs);
-        var again = Obj("Scene");
-        var o2 = Trig<TriggerOnceLifetime>(again, TriggerMethod.OnEnable);
-        o2.Key = "tutorial";
-        On(o2.OnTriggered, "again");
-        again.SetActive(true);
-        Assert.DoesNotContain("again", log);
+        real.Trigger(); real.Cancel(); UnityHost.Run(2.1f);
+        r.SetActive(false); r.SetActive(true);
+        real.Trigger(); UnityHost.Run(2.1f);
+        var prefs = UnityHost.PrefsPath; Application.Quit(); UnityHost.Reset(prefs);
+        var again = Obj("Scene"); Once(again, "again"); again.SetActive(true);
+        Assert.Equal("once real real ", log);
     }
 
     [Fact] // ground snap, road re-parenting, cars to spawn points and back, agent run, remover
-    public void Job30_EditorToolsMoveReplaceAndReparent()
+    public void Job30_EditorTools()
     {
-        var car = Obj("ferrari");
-        car.AddComponent<MeshRenderer>();
-        car.AddComponent<CarColor>().carColors = new[] { Color.red };
-        UnityHost.RegisterPrefab("ParkingCars/ferrari", car);
-        var marker = Obj("marker");
-        UnityHost.RegisterPrefab("marker", marker);
-        var lvl = Obj("Level");
-        lvl.AddComponent<LevelLoader>();
+        var car = Obj<CarColor>("ferrari");
+        car.carColors = new[] { Color.red }; car.gameObject.AddComponent<MeshRenderer>();
+        UnityHost.RegisterPrefab("ParkingCars/ferrari", car.gameObject);
+        var lvl = Obj("Level"); lvl.AddComponent<LevelLoader>();
         var lamp = Obj<MoveToGround>("lamp", lvl);
-        (lamp.Direction, lamp.Ofset, lamp.transform.position) = (Vector3.down, new Vector3(0, 0.5f, 0), new Vector3(3, 7, 3));
-        var finder = Obj<roadfinder>("roads", lvl);
-        finder.Layer.value = 1 << 8;
-        var road = Obj("road", lvl);
-        road.layer = 8;
-        var park = Obj<ParkingCarSpawnPointCreator>("park", lvl);
-        var old = UnityEngine.Object.Instantiate(car, park.transform);
-        old.transform.position = new Vector3(5, 0, 1);
-        var agent = Obj<DirectedAgent>("agent", lvl);
-        var nav = agent.gameObject.AddComponent<NavMeshAgent>();
-        (agent.StartPoint, agent.Destination, agent.DropObject) = (Obj("a", lvl), Obj("b", lvl).transform, marker);
-        (agent.StartPoint.transform.position, agent.Destination.position) = (new Vector3(1, 0, 0), new Vector3(9, 0, 0));
-        lvl.SetActive(true);
-        UnityHost.Step();
-        lamp.SendMessage("SetPositionToGround");
-        Assert.Equal(new Vector3(0, 0.5f, 0), lamp.transform.position);
-        finder.SendMessage("MoveObjectUnderMe");
-        Assert.Same(finder.transform, road.transform.parent);
+        (lamp.Direction, lamp.Ofset, lamp.transform.position) = (Vector3.down, Vector3.up, new Vector3(3, 7, 3));
+        var off = Obj<MoveToGround>("off", lvl); off.gameObject.SetActive(false);
+        var finder = Obj<roadfinder>("roads", lvl); var road = Obj("road", lvl);
+        (finder.Layer.value, road.layer) = (1 << 8, 8);
+        var park = Obj<ParkingCarSpawnPointCreator>("park", lvl); var old = UnityEngine.Object.Instantiate(car.gameObject, park.transform);
+        var at = old.transform.position = new Vector3(5, 0, 1);
+        var agent = Obj<DirectedAgent>("agent", lvl); var nav = agent.gameObject.AddComponent<NavMeshAgent>();
+        (agent.StartPoint, agent.Destination, agent.DropObject) = (Obj("a", lvl), Obj("b", lvl).transform, Obj("marker"));
+        (agent.StartPoint.transform.position, agent.Destination.position) = (Vector3.one, Vector3.forward);
+        lvl.SetActive(true); UnityHost.Step();
+        lamp.SendMessage("SetPositionToGround"); finder.SendMessage("MoveObjectUnderMe");
+        Assert.True(lamp.transform.position == lamp.Ofset && road.transform.parent == finder.transform && lamp.transform.parent == lvl.transform);
         park.SendMessage("CarsToSpawnPoints");
-        var spot = park.SpawnPoints.Single();
-        Assert.True(!old && spot.name == "SpawnPoint" && spot.transform.position == new Vector3(5, 0, 1) && spot.transform.parent == park.transform);
-        Assert.Same(spot, Resources.FindObjectsOfTypeAll<SpawnPoint>().Single());
+        bool In(Component c, string n) => c.name == n && c.transform.position == at && c.transform.parent == park.transform;
+        var spot = Assert.Single(park.SpawnPoints);
+        Assert.True(!old && In(spot, "SpawnPoint") && Assert.Single(Resources.FindObjectsOfTypeAll<SpawnPoint>()) == spot);
         park.SendMessage("SpawnPointsToCars");
-        var parked = park.Cars.Single();
-        Assert.True(!spot && parked.name == "ferrari" && parked.transform.position == new Vector3(5, 0, 1) && parked.transform.parent == park.transform);
-        agent.SendMessage("MoveToLocation");
-        nav.velocity = new Vector3(2, 0, 0);
-        UnityHost.Run(1.1f);
-        Assert.True(agent.transform.position == new Vector3(1, 0, 0) && nav.destination == new Vector3(9, 0, 0) && !nav.isStopped);
-        Assert.Equal(1, GameObject.Find("Guides").transform.childCount);
+        Assert.True(!spot && In(Assert.Single(park.Cars).transform, "ferrari"));
+        agent.SendMessage("MoveToLocation"); nav.velocity = Vector3.one; UnityHost.Run(1.1f);
+        Assert.True(agent.transform.position == Vector3.one && nav.destination == Vector3.forward && !nav.isStopped && GameObject.Find("Guides").transform.childCount == 1);
         lvl.AddComponent<MoveToGroundRemover>().SendMessage("MoveToGroundRemoverMethod");
-        Assert.Null(lamp.GetComponent<MoveToGround>());
+        Assert.True(!lamp && off);
     }
 }

@@ -107,6 +107,8 @@ namespace UnityEngine
 
         internal static void SetParent(Transform t, Transform parent)
         {
+            for (var p = parent; p != null; p = p._parent)
+                if (p == t) { Debug.LogError("Cannot set the parent of " + t.name + " to itself or one of its children."); return; }
             bool was = t.gameObject.activeInHierarchy;
             t._parent?.children.Remove(t);
             t._parent = parent;
