@@ -120,7 +120,7 @@ public class MenuTests : TestBase
         Assert.Equal(("50", "v2.3"), (pearl.text, ver.text));
         Db.Pearl = 5; korna.OnPointerDown(null); UnityHost.Run(1.1f);
         Assert.Equal(("05", "1:28", true), (pearl.text, time.text, horn.isPlaying));
-        Assert.Equal(20.1, cam.transform.eulerAngles.y, 1);
+        Assert.Equal(20.1, cam.transform.rotation.eulerAngles.y, 1);
         korna.OnPointerUp(null); UnityHost.Run(19.5f);
         Assert.Equal(("1:09", false), (time.text, horn.isPlaying));
     }

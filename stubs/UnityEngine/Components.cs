@@ -5,13 +5,9 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class AudioClip : Object { public float length; }
-
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
         public bool mute;
-        public float volume = 1;
         public bool isPlaying { get; private set; }
         public void Play() => isPlaying = true;
         public void Stop() => isPlaying = false;
@@ -48,7 +44,7 @@ namespace UnityEngine
 
     public class Rigidbody : Component { public Vector3 velocity; }
 
-    public class Collider : Component { public bool isTrigger; }
+    public class Collider : Component { }
 
     public class Collision
     {
@@ -85,8 +81,7 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite();
     }
 
     /// <summary>A scene load: progress holds at 0.9 while allowSceneActivation is false.</summary>

@@ -65,7 +65,6 @@ namespace UnityEngine
         public Component AddComponent(Type type) => World.AddComponent(this, type);
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
-        public T[] GetComponents<T>() => components.OfType<T>().ToArray();
         public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => World.Tree(this)
             .Where(g => includeInactive || g.activeInHierarchy || g.asset).SelectMany(g => g.components.OfType<T>()).ToArray();
@@ -127,10 +126,8 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Scheduler.Invoke(this, methodName, time, repeatRate);
         public void CancelInvoke() => Scheduler.Cancel(this, null);
         public void CancelInvoke(string methodName) => Scheduler.Cancel(this, methodName);
-        public bool IsInvoking(string methodName) => Scheduler.IsInvoking(this, methodName);
         public Coroutine StartCoroutine(IEnumerator routine) => Scheduler.StartCoroutine(this, routine);
         public Coroutine StartCoroutine(string methodName) => Scheduler.StartCoroutine(this, Messages.Send(this, methodName, new object[0]) as IEnumerator);
-        public void StopAllCoroutines() => Scheduler.StopCoroutines(this);
         public static void print(object message) => Debug.Log(message);
     }
 
@@ -141,10 +138,8 @@ namespace UnityEngine
 
         public Vector3 position { get; set; }
         public Quaternion rotation { get; set; } = Quaternion.identity;
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
 
         public Transform parent { get => _parent; set => SetParent(value); }
-        public Transform root => _parent == null ? this : _parent.root;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public void SetParent(Transform p) => World.SetParent(this, p);

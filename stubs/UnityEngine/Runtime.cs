@@ -95,7 +95,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { Forget(key); S.ints[key] = value; }
         public static void SetFloat(string key, float value) { Forget(key); S.floats[key] = value; }
         public static void SetString(string key, string value) { Forget(key); S.strings[key] = value; }
-        public static bool HasKey(string key) => S.ints.ContainsKey(key) || S.floats.ContainsKey(key) || S.strings.ContainsKey(key);
         public static void DeleteKey(string key) => Forget(key);
         public static void DeleteAll() => store = new Store();
         public static void Save() => File.WriteAllText(UnityHost.PrefsPath, JsonConvert.SerializeObject(S, Formatting.Indented));
@@ -133,16 +132,14 @@ namespace UnityEngine
 
     public static class QualitySettings
     {
-        static int level = 2;
         public static string[] names { get; } = { "Very Low", "Low", "Medium", "High", "Very High", "Ultra" };
-        public static int GetQualityLevel() => level;
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges = true) => level = index;
+        /// <summary>The engine's level: the game stores its own in Database.QualityLevel.</summary>
+        public static int GetQualityLevel() => 2;
     }
 
     public static class Random
     {
         static System.Random rng = new System.Random();
-        public static void InitState(int seed) => rng = new System.Random(seed);
         public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
         public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
         public static float value => (float)rng.NextDouble();

@@ -45,8 +45,6 @@ namespace UnityEngine
         internal static void Cancel(MonoBehaviour mb, string method) =>
             invokes.RemoveAll(i => i.target == mb && (method == null || i.method == method));
 
-        internal static bool IsInvoking(MonoBehaviour mb, string method) => invokes.Any(i => i.target == mb && i.method == method);
-
         internal static void RunInvokes()
         {
             foreach (var i in invokes.ToArray())

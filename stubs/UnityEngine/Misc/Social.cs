@@ -40,7 +40,6 @@ namespace UnityEngine.SocialPlatforms
         void LoadAchievementDescriptions(Action<IAchievementDescription[]> callback);
         void LoadAchievements(Action<IAchievement[]> callback);
         void ShowAchievementsUI();
-        void ShowLeaderboardUI();
     }
 
     internal class LocalPlatform : ISocialPlatform, ILocalUser
@@ -54,7 +53,6 @@ namespace UnityEngine.SocialPlatforms
         public void LoadAchievementDescriptions(Action<IAchievementDescription[]> callback) => callback(new IAchievementDescription[0]);
         public void LoadAchievements(Action<IAchievement[]> callback) => callback(new IAchievement[0]);
         public void ShowAchievementsUI() { }
-        public void ShowLeaderboardUI() { }
     }
 }
 
@@ -70,7 +68,6 @@ namespace UnityEngine
         public static void LoadAchievementDescriptions(Action<IAchievementDescription[]> callback) => Active.LoadAchievementDescriptions(callback);
         public static void LoadAchievements(Action<IAchievement[]> callback) => Active.LoadAchievements(callback);
         public static void ShowAchievementsUI() => Active.ShowAchievementsUI();
-        public static void ShowLeaderboardUI() => Active.ShowLeaderboardUI();
         internal static void ResetState() => Active = new LocalPlatform();
     }
 }
