@@ -7,6 +7,7 @@ using Ralleria.Managers;
 using Ralleria.Objects;
 using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine.Video;
 
 public static class BootScene
 {
@@ -78,7 +79,7 @@ public static class BootScene
         levels.missions3 = Child(menu.levelMenu, "Missions3");
         menu.ses = Child(canvasObject, "Sound");
         Child(menu.ses, "open");
-        Child(menu.ses, "close");
+        Child(menu.ses, "close").SetActive(false);
         menu.firstScreen = Child(canvasObject, "LanguageScreen");
         menu.firstScreen.AddComponent<FirstScreenController>().mainCanvas = canvas;
         menu.firstScreen.SetActive(false);
@@ -86,8 +87,13 @@ public static class BootScene
 
         var panels = managers.AddComponent<UIPanels>();
         panels.MenuRootObject = canvasObject;
-        panels.IntroRootObject = Child(canvasObject, "Intro");
+        // The intro has its own root; when it has played, the menu comes back.
+        panels.IntroRootObject = new GameObject("Intro");
         panels.IntroRootObject.SetActive(false);
+        var intro = panels.IntroRootObject.AddComponent<Intro>();
+        intro.videoPlayer = panels.IntroRootObject.AddComponent<VideoPlayer>();
+        intro.videoPlayer.clip = new VideoClip { length = 12 };
+        UnityHost.Wire(intro.IntroFinished, () => canvasObject.SetActive(true));
         panels.Cheat = Child(canvasObject, "Cheat");
         panels.Cheat.SetActive(false);
 

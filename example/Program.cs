@@ -35,11 +35,12 @@ public static class Program
             lines.CompleteAdding();
         });
 
+        // A frame runs before each batch of lines, so the first line finds the components started.
         while (!UnityHost.QuitRequested)
         {
+            UnityHost.Step(1 / 60f);
             while (lines.TryTake(out var line)) Type(line);
             if (lines.IsCompleted) UnityHost.Do(Application.Quit);
-            UnityHost.Step(1 / 60f);
             Thread.Sleep(16);
         }
     }

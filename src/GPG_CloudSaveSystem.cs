@@ -298,9 +298,15 @@ public class GPG_CloudSaveSystem
                 return;
             }
             Debug.Log("GPG_Oyun verileri alindi");
-            // Only the raw text is stored; nothing here parses it into prefs.
             okunanVeri = System.Text.Encoding.UTF8.GetString(data);
-            KayitOkuDinle();
+            // VeriyiYaz wipes every pref on an empty veri, so an empty save is not applied.
+            if (okunanVeri == string.Empty)
+            {
+                KayitOkuDinle();
+                return;
+            }
+            veri = okunanVeri;
+            VeriyiYaz();
 
         }
         else

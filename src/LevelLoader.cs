@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// Opens levels and free maps by name, and pauses a lost level with the sounds that were playing.
+/// Opens free maps by name, and pauses a lost level with the sounds that were playing.
 /// </summary>
 public class LevelLoader : SingletonBehaviour<LevelLoader>
 {
@@ -19,16 +19,32 @@ public class LevelLoader : SingletonBehaviour<LevelLoader>
     public List<AudioSource> Calanlar = new List<AudioSource>();
 
     /// <summary>
-    /// Mode "fr" opens a free map, any other a level. The name is kept as LoadingLevel, as
-    /// LoadingScript does.
+    /// Opens the free map (mode "fr"). The name is kept as LoadingLevel, as LoadingScript does.
     /// </summary>
     public void OpenLevel(string name, string mode)
     {
         PlayerPrefs.SetString("LoadingLevel", name);
-        if (mode == "fr")
-            SceneManager.LoadScene(GameConfigs.FreeMapScenes[GameConfigs.GetFreeMapID(name)]);
-        else
-            SceneManager.LoadScene(GameConfigs.Scenes[GameConfigs.GetLevelID(name)]);
+        SceneManager.LoadScene(GameConfigs.FreeMapScenes[GameConfigs.GetFreeMapID(name)]);
+    }
+
+    protected override void Awake()
+    {
+        base.Awake();
+        SceneManager.sceneLoaded += OnSceneLoaded;
+    }
+
+    void OnDestroy()
+    {
+        SceneManager.sceneLoaded -= OnSceneLoaded;
+    }
+
+    /// <summary>
+    /// A paused level is left by loading a scene: time runs again and the paused sounds are forgotten.
+    /// </summary>
+    void OnSceneLoaded(Scene scene, LoadSceneMode mode)
+    {
+        Time.timeScale = 1;
+        Calanlar.Clear();
     }
 
     public void Pause()

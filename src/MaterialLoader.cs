@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The current bus's paint. Material i is unlocked by PlayerPrefs Car_{busId}_Material_{i} = 1, as
-/// GPG_CloudSaveSystem saves it; the first is always owned.
+/// The current bus's paint: the active material is kept per bus.
 /// </summary>
 public class MaterialLoader : MonoBehaviour
 {
@@ -20,14 +19,11 @@ public class MaterialLoader : MonoBehaviour
     }
 
     /// <summary>
-    /// A locked material falls back to the first. With kaydet the choice is kept as the active one.
+    /// With kaydet the choice is kept as the active one.
     /// </summary>
     public void LoadMaterial(int index, bool kaydet)
     {
-        if (index != 0 && PlayerPrefs.GetInt("Car_" + Database.Instance.CurrentBus + "_Material_" + index, 0) != 1)
-            index = 0;
-        if (Govde && index < Materials.Length)
-            Govde.material = Materials[index];
+        Govde.material = Materials[index];
         if (kaydet)
             PlayerPrefs.SetInt(AktifKey, index);
     }

@@ -276,6 +276,7 @@ public class StartPointScript : MonoBehaviour
         // Refills every life. Extra time is added only when the level has a time limit.
         life = lifemax;
         UpdateLifes();
+        Time.timeScale = 1;
 
         if (time != 0)
         {

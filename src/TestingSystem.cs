@@ -101,6 +101,10 @@ public class TestingSystem : SingletonBehaviour<TestingSystem>
 		{
 			this.OnWrong.Invoke();
 			this.currentIndex++;
+			if (this.currentIndex == this.currentTestIndexes.Length)
+			{
+				this.FinishTest();
+			}
 		}, this.ShowWrongAnswerSeconds);
 	}
 }

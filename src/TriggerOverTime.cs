@@ -11,12 +11,12 @@ public class TriggerOverTime : TriggerBehaviour
 
     public override void Trigger()
     {
+        Canceled = false;
         StartCoroutine(TriggerCo());
     }
 
     /// <summary>
-    /// Only stops a wait that is already running. The flag is cleared afterwards, so the next
-    /// Trigger fires again.
+    /// Only stops a wait that is already running: the next Trigger clears the flag and fires again.
     /// </summary>
     public void Cancel()
     {

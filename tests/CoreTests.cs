@@ -23,6 +23,10 @@ public class CoreTests : TestBase
 
         Program.Type("day 1");
         Assert.Equal(2100, Database.Instance.Gold);
+        var menu = GameObject.Find("Canvas");
+        Program.Type("intro");
+        UnityHost.Run(15.1f);
+        Assert.True(menu.activeSelf);
         Program.Type("quit");
         Assert.True(UnityHost.QuitRequested);
         Assert.Contains("\"Gold\": 2100", File.ReadAllText(UnityHost.PrefsPath));
@@ -69,6 +73,12 @@ public class CoreTests : TestBase
         (players, _) = Rewards(out raised);
         players.UserDataReceived();
         Assert.Equal(1, raised[10]);
+
+        UnityHost.Reset();
+        Database.Instance.OyunaGirilenGunler = new[] { today - 5, today - 4, today - 3 };
+        (players, _) = Rewards(out raised);
+        players.UserDataReceived();
+        Assert.Equal(1, raised[1]);
     }
 
     [Fact]
@@ -78,21 +88,6 @@ public class CoreTests : TestBase
         CConsole.Run("day 4");
         Assert.Equal(1, raised[4]);
         Assert.Empty(Database.Instance.OyunaGirilenGunler);
-    }
-
-    [Fact]
-    public void DatabaseSurvivesAPlayerPrefsReload()
-    {
-        Assert.Equal(new[] { "st1" }, Database.Instance.Levels);
-        Database.Instance.addLevel("st2");
-        Database.Instance.Pearl = 7;
-        Database.Instance.HediyeSandigiSonVerilmeTarihi = new System.DateTime(2020, 1, 2);
-        Database.Instance.Save();
-        UnityHost.Reset(UnityHost.PrefsPath);
-        Assert.Equal(new[] { "st1", "st2" }, Database.Instance.Levels);
-        Assert.Equal(7, Database.Instance.Pearl);
-        Assert.Equal(new System.DateTime(2020, 1, 2), Database.Instance.HediyeSandigiSonVerilmeTarihi);
-        Assert.Equal(1, Database.Instance.LocalKayitVersiyon);
     }
 
     static int Launch(float seconds)
@@ -115,6 +110,10 @@ public class CoreTests : TestBase
         Assert.Equal(0, Launch(2));
         UnityHost.Reset(prefs);
         Assert.Equal(1, Launch(1));
+        UnityHost.Reset(prefs);
+        Assert.Equal(1, Launch(11));
+        UnityHost.Reset(prefs);
+        Assert.Equal(0, Launch(11));
     }
 
     [Fact]

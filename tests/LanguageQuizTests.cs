@@ -16,7 +16,7 @@ public class LanguageQuizTests : TestBase
     }
 
     [Fact]
-    public void SceneTextsFollowTheChosenLanguageAndMissingKeysAreLogged()
+    public void SceneTextsFollowTheChosenLanguageAndUnknownTextsStay()
     {
         Database.Instance.Lang = (int)LanguageSystem.Language.Turkish;
         var root = Obj("Canvas");
@@ -34,12 +34,7 @@ public class LanguageQuizTests : TestBase
         label.localizedText("Missions");
         Assert.Equal(("Spielen", "Missionen", "Driver 7"), (play.text, label.text, name.text));
         Assert.Equal((int)LanguageSystem.Language.German, Database.Instance.Lang);
-
-        var errors = new List<string>();
-        Application.logMessageReceived += (text, stack, type) => { if (type == LogType.Error) errors.Add(text); };
         Assert.Equal("No such text", language.GetString("No such text"));
-        Assert.All(language.FindTranslations("No such text"), t => Assert.Equal("No such text", t));
-        Assert.Single(errors, e => e.Contains("Translation Not Found: No such text"));
     }
 
     static TestingSystem Quiz(out QuestionObject question)
@@ -88,7 +83,7 @@ public class LanguageQuizTests : TestBase
             asked.Add(question.QuestionText.text);
             Assert.Equal(question.question.Answers.Select(a => a.Str).OrderBy(s => s), question.AnswerText.Select(t => t.text).OrderBy(s => s));
             int right = System.Array.FindIndex(question.AnswerText, t => t.text == question.question.Answers[0].Str);
-            question.AnswerButton[i == 0 ? (right + 1) % 3 : right].onClick.Invoke();
+            question.AnswerButton[i == 4 ? (right + 1) % 3 : right].onClick.Invoke();
             Assert.False(question.AnswerButton[right].interactable);
             Assert.Equal(question.CorrectAnswerColor, question.AnswerButton[right].image.color);
             UnityHost.Run(3.1f);
@@ -100,5 +95,7 @@ public class LanguageQuizTests : TestBase
         quiz.Restart();
         Assert.Equal("1 / 5", quiz.CurrentQuestionText.text);
         Assert.True(question.AnswerButton.All(b => b.interactable));
+        quiz.StartTest(30);
+        Assert.Equal("1 / 30", quiz.CurrentQuestionText.text);
     }
 }

@@ -1,5 +1,6 @@
 using Assets.Ralleria;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -13,7 +14,9 @@ public class LevelTests : TestBase
     {
         PlayerPrefs.SetString("LoadingLevel", name);
         var prefab = Obj("golf");
-        prefab.AddComponent<MaterialLoader>();
+        var paint = prefab.AddComponent<MaterialLoader>();
+        paint.Govde = prefab.AddComponent<MeshRenderer>();
+        paint.Materials = new[] { new Material() };
         prefab.AddComponent<RCC_CarControllerV3>();
         prefab.AddComponent<Rigidbody>();
         prefab.AddComponent<Collider>();
@@ -93,7 +96,7 @@ public class LevelTests : TestBase
     [Fact]
     public void CrashesCostOneLifeEachTwoSecondsAndLosingThemAllLoses()
     {
-        var sp = Level("st1", life: 2);
+        var sp = Level("st1", time: 0, life: 2);
         Crash();
         Assert.Equal("0/2", sp.lifetext.text);
         UnityHost.Run(4);
@@ -105,6 +108,8 @@ public class LevelTests : TestBase
         Assert.True(sp.loseScreen.activeSelf);
         Assert.True(sp.loseScreen.transform.Find("Reason/collide").gameObject.activeSelf);
         Assert.Equal(0, Time.timeScale);
+        sp.ResetGame();
+        Assert.Equal(1, Time.timeScale);
     }
 
     [Fact]
@@ -116,6 +121,10 @@ public class LevelTests : TestBase
         UnityHost.Run(0.2f);
         Assert.True(sp.loseScreen.activeSelf);
         Assert.False(sp.loseScreen.transform.Find("Reason/collide").gameObject.activeSelf);
+        UnityHost.RegisterScene(GameConfigs.MainMenuScene, () => Obj<LevelLoader>("Menu").gameObject.SetActive(true));
+        SceneManager.LoadScene(GameConfigs.MainMenuScene);
+        UnityHost.Step();
+        Assert.Equal(1, Time.timeScale);
     }
 
     [Fact]

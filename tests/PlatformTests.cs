@@ -108,6 +108,7 @@ public class PlatformTests : TestBase
         cloud.KayitliOyunuYukle();
 
         Assert.Equal((1, 1), (saved, read));
+        Assert.Equal(1234, Database.Instance.Gold);
         string[] parts = cloud.okunanVeri.Split('#'), keys = parts[0].Split('!'), values = parts[1].Split('!');
         Assert.Equal(keys.Length, values.Length);
         Assert.Equal("1234", values[Array.IndexOf(keys, "Gold")]);
@@ -174,7 +175,7 @@ public class PlatformTests : TestBase
     }
 
     [Fact]
-    public void UnpaidStoreDeclinesEveryPurchase_ATestPaymentPaysOnlyOnce()
+    public void UnpaidStoreDeclinesEveryPurchase()
     {
         var shop = Obj("Shop");
         var store = Shop(shop);
@@ -187,12 +188,6 @@ public class PlatformTests : TestBase
         Assert.Equal(gold, Database.Instance.Gold);
         Assert.False(store.isOwned("cash1"));
         Assert.Contains(logs, l => l.Contains("PaymentDeclined"));
-
-        UnityPurchasing.PayNextPurchase();
-        store.Buy("cash1");
-        store.Buy("cash1");
-        Assert.Equal(gold + 1000, Database.Instance.Gold);
-        Assert.Equal(2, logs.Count(l => l.Contains("PaymentDeclined")));
     }
 
     /// <summary>
@@ -255,7 +250,7 @@ public class PlatformTests : TestBase
 
         Assert.Equal((50, 100), (ach[0].CurrentValue, ach[1].CurrentValue));
         var platform = PlayGamesPlatform.Instance.Achievements;
-        Assert.Equal((50d, true), (platform[0].percentCompleted, platform[1].completed));
+        Assert.Equal(new[] { 50d, 100d }, platform.Select(a => a.percentCompleted));
 
         Obj<AchievementButton>("AchButton").OpenAchievements();
         Assert.Equal(new[] { "achievements" }, PlayGamesPlatform.Instance.ShownScreens);

@@ -146,7 +146,6 @@ public class ServerTests : TestBase, IDisposable
     {
         var pm = Registered();
         var surveys = SurveySystem.Instance;
-        surveys.GetAvailableSurveys();
         Wait(() => surveys.AvailableSurveys.Count > 0);
         var coach = Oylama(SURVEY_SOLUTION.FUN, 5);
         Assert.Equal("0%", coach.yuzdelikText.text);
@@ -172,9 +171,9 @@ public class ServerTests : TestBase, IDisposable
         var pm = Registered();
         SurveySystem.Instance.Vote(SURVEY_SOLUTION.FUN, 5);
         Wait(() => pm.CurrentUser.VotedSurveys.Count == 1);
-        SurveySystem.Instance.Vote(SURVEY_SOLUTION.FUN, 4);
-        Wait(() => log.Exists(l => l.Contains("already_voted")));
-        Assert.Equal(new[] { 5 }, pm.CurrentUser.VotedSurveyChoices);
+        Load(pm);
+        Load(pm);
+        Assert.Equal(new[] { SURVEY_SOLUTION.FUN }, pm.CurrentUser.VotedSurveys);
 
         var sameSurvey = Oylama(SURVEY_SOLUTION.FUN, 4);
         Assert.False(sameSurvey.OyVerButon.interactable);

@@ -107,13 +107,13 @@ namespace API
                 return;
             }
 
-            // Walks back while each entry equals the newest minus i. With days [100,101,102], i =
-            // 0, 1 and 2 match, which gives 4, so Day4 fires. A gap or a duplicate ends the count,
-            // and 9 steps cap it at 10.
+            // Walks back while each entry equals yesterday minus i. Today 103 with days
+            // [100,101,102]: i = 0, 1 and 2 match, which gives 4, so Day4 fires. A gap, a missed
+            // yesterday or a duplicate ends the count, and 9 steps cap it at 10.
             for (int i = 0; i < 9; i++)
             {
                 if (gunler.Length - 1 - i > -1
-                    && gunler[gunler.Length - 1 - i] == lastOpenedDayTicks - i)
+                    && gunler[gunler.Length - 1 - i] == TodayNumber - 1 - i)
                 {
                     artArdaGirilenGunAdedi++;
                     Debug.Log("[DAILY-REWARD] Gun " + artArdaGirilenGunAdedi);

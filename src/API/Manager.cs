@@ -2,6 +2,7 @@ using Proyecto26;
 using RSG;
 using System;
 using System.Diagnostics.CodeAnalysis;
+using Ralleria;
 using UnityEngine;
 
 namespace API {

@@ -2,6 +2,7 @@ using Proyecto26;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
+using Ralleria;
 
 namespace API {
     /// <summary>

@@ -2,6 +2,7 @@ using Proyecto26;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Diagnostics.CodeAnalysis;
+using Ralleria;
 
 namespace API {
     public class Response {

@@ -128,8 +128,10 @@ namespace Objects
                 Database.Instance.Username = (string)json.Value<string>("adi");
                 Database.Instance.Email = (string)json.Value<string>("mail");
 
-                // Votes are appended, so parsing twice duplicates entries; a missing "anketler"
-                // key throws and aborts the rest.
+                // The server's votes replace the listed ones; a missing "anketler" key throws and
+                // aborts the rest.
+                VotedSurveys.Clear();
+                VotedSurveyChoices.Clear();
                 foreach (var item in json["anketler"])
                 {
                     VotedSurveys.Add(item.Value<int>("id"));

@@ -64,6 +64,8 @@ namespace Ralleria
             else
             {
                 Debug.LogWarning("----- Onceki seferde Coken Oyun Simdilik Acildi -----");
+                IsCrashed = false;
+                PlayerPrefs.Save();
             }
 
             // Either way the guard removes itself; DestroyObjectAfterStart decides whether its

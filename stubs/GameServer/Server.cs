@@ -1,11 +1,17 @@
 // Stands in for the game's own server: the rcp2/ routes that src/API/Manager.cs calls, over HTTP
 // on 127.0.0.1. Users and votes are kept in memory; the configuration and the surveys come from
 // data.json beside the program. Every reply is {status, code, description, data}, status 1 on success.
+using System;
+using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Text.Json.Nodes;
+using System.Threading;
+using System.Threading.Tasks;
 using System.Web;
 
 namespace GameServer
@@ -41,7 +47,7 @@ namespace GameServer
                 {
                     HttpListenerContext c;
                     try { c = await listener.GetContextAsync(); } catch { return; }
-                    Answer(c);
+                    _ = Task.Run(() => Answer(c));
                 }
             });
         }
@@ -63,7 +69,7 @@ namespace GameServer
             try
             {
                 var f = HttpUtility.ParseQueryString(new StreamReader(c.Request.InputStream).ReadToEnd());
-                reply = (c.Request.HttpMethod, c.Request.Url.AbsolutePath) switch
+                lock (users) reply = (c.Request.HttpMethod, c.Request.Url.AbsolutePath) switch
                 {
                     ("GET", "/rcp2/get_server_configuration") => Reply(1, "ok", data["configuration"].DeepClone()),
                     ("POST", "/rcp2/get_this_user") => GetUser(f),
@@ -79,9 +85,17 @@ namespace GameServer
                 reply = Reply(0, e.Message, null);
                 c.Response.StatusCode = 500;
             }
-            c.Response.ContentType = "application/json";
-            c.Response.OutputStream.Write(Encoding.UTF8.GetBytes((reply ?? Reply(0, "no_route", null)).ToJsonString()));
-            c.Response.Close();
+            // A reply that cannot go out (the client has gone) is dropped.
+            try
+            {
+                c.Response.ContentType = "application/json";
+                c.Response.OutputStream.Write(Encoding.UTF8.GetBytes((reply ?? Reply(0, "no_route", null)).ToJsonString()));
+                c.Response.Close();
+            }
+            catch (Exception)
+            {
+                c.Response.Abort();
+            }
         }
 
         static JsonObject Reply(int status, string description, JsonNode data) => new()

@@ -18,7 +18,7 @@ namespace GoogleMobileAds.Api
 
         protected void Load(AdRequest request)
         {
-            var error = MobileAds.Fetch(request, unitId);
+            var error = MobileAds.Fetch();
             loaded = error == null;
             if (loaded) OnAdLoaded?.Invoke(this, EventArgs.Empty);
             else OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = error });

@@ -34,22 +34,18 @@ namespace GoogleMobileAds.Api
         }
 
         /// <summary> Answers a load request: the failure message while offline, otherwise null. </summary>
-        internal static string Fetch(AdRequest request, string unitId)
+        internal static string Fetch()
         {
-            if (request == null || string.IsNullOrEmpty(unitId)) return "Invalid request";
             return Application.internetReachability == NetworkReachability.NotReachable ? "Network Error" : null;
         }
     }
 
     public class AdRequest
     {
-        public readonly List<string> TestDevices = new List<string>();
-
         public class Builder
         {
-            readonly AdRequest request = new AdRequest();
-            public Builder AddTestDevice(string deviceId) { request.TestDevices.Add(deviceId); return this; }
-            public AdRequest Build() => request;
+            public Builder AddTestDevice(string deviceId) => this;
+            public AdRequest Build() => new AdRequest();
         }
     }
 

@@ -126,9 +126,7 @@ namespace GooglePlayGames
     {
         public string id { get; set; }
         public double percentCompleted { get; set; }
-        public bool completed => percentCompleted >= 100;
         public string title { get; set; }
-        public string achievedDescription { get; set; }
         public string unachievedDescription { get; set; }
         public Texture2D image { get; set; }
     }

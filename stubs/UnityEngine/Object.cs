@@ -140,7 +140,6 @@ namespace UnityEngine
         public Quaternion rotation { get; set; } = Quaternion.identity;
 
         public Transform parent { get => _parent; set => SetParent(value); }
-        public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public void SetParent(Transform p) => World.SetParent(this, p);
         public void SetParent(Transform p, bool worldPositionStays) => World.SetParent(this, p);

@@ -95,7 +95,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { Forget(key); S.ints[key] = value; }
         public static void SetFloat(string key, float value) { Forget(key); S.floats[key] = value; }
         public static void SetString(string key, string value) { Forget(key); S.strings[key] = value; }
-        public static void DeleteKey(string key) => Forget(key);
         public static void DeleteAll() => store = new Store();
         public static void Save() => File.WriteAllText(UnityHost.PrefsPath, JsonConvert.SerializeObject(S, Formatting.Indented));
     }
@@ -133,8 +132,9 @@ namespace UnityEngine
     public static class QualitySettings
     {
         public static string[] names { get; } = { "Very Low", "Low", "Medium", "High", "Very High", "Ultra" };
-        /// <summary>The engine's level: the game stores its own in Database.QualityLevel.</summary>
-        public static int GetQualityLevel() => 2;
+        /// <summary>The engine's level, set by the host: the game stores its own in Database.QualityLevel.</summary>
+        public static int qualityLevel { get; set; } = 2;
+        public static int GetQualityLevel() => qualityLevel;
     }
 
     public static class Random

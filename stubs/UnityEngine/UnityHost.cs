@@ -74,6 +74,7 @@ namespace UnityEngine
             SystemInfo.graphicsShaderLevel = 50;
             SystemInfo.graphicsMemorySize = 1024;
             SystemInfo.graphicsPixelFillrate = -1;
+            QualitySettings.qualityLevel = 2;
             Screen.width = 1920;
             Screen.height = 1080;
         }

@@ -8,8 +8,8 @@ namespace UnityEngine.Purchasing
 {
     public enum ProductType { Consumable }
     public enum PurchaseProcessingResult { Complete }
-    public enum PurchaseFailureReason { PaymentDeclined, ProductUnavailable }
-    public enum InitializationFailureReason { NoProductsAvailable }
+    public enum PurchaseFailureReason { PaymentDeclined }
+    public enum InitializationFailureReason { }
 
     public interface IExtensionProvider { }
 
@@ -30,7 +30,6 @@ namespace UnityEngine.Purchasing
     public class ProductDefinition
     {
         public string id { get; internal set; }
-        public ProductType type { get; internal set; }
     }
 
     public class Product
@@ -65,7 +64,7 @@ namespace UnityEngine.Purchasing
 
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
-            definitions.Add(new ProductDefinition { id = id, type = type });
+            definitions.Add(new ProductDefinition { id = id });
             return this;
         }
     }
@@ -82,11 +81,6 @@ namespace UnityEngine.Purchasing
 
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
-            if (builder.definitions.Count == 0)
-            {
-                listener.OnInitializeFailed(InitializationFailureReason.NoProductsAvailable);
-                return;
-            }
             var store = new Store(listener);
             foreach (var definition in builder.definitions)
                 store.products.list.Add(new Product { definition = definition, availableToPurchase = true });
@@ -107,11 +101,6 @@ namespace UnityEngine.Purchasing
             {
                 bool paid = payNext;
                 payNext = false;
-                if (product == null || !products.list.Contains(product) || !product.availableToPurchase)
-                {
-                    listener.OnPurchaseFailed(product, PurchaseFailureReason.ProductUnavailable);
-                    return;
-                }
                 if (!paid)
                 {
                     Debug.Log("[Purchasing] " + product.definition.id + ": payment declined");

@@ -21,7 +21,6 @@ namespace UnityEngine.SocialPlatforms
     {
         string id { get; set; }
         double percentCompleted { get; set; }
-        bool completed { get; }
     }
 
     public interface IAchievementDescription
@@ -29,7 +28,6 @@ namespace UnityEngine.SocialPlatforms
         string id { get; set; }
         string title { get; }
         Texture2D image { get; }
-        string achievedDescription { get; }
         string unachievedDescription { get; }
     }
 

@@ -14,12 +14,17 @@ namespace Ralleria
     }
 
     /// <summary>
-    /// Fetches the server's surveys and sends the current user's votes. A vote the server accepts
+    /// Fetches the server's surveys at Start and sends the current user's votes. A vote the server accepts
     /// is added to CurrentUser.VotedSurveys and VotedSurveyChoices.
     /// </summary>
     public class SurveySystem : SingletonBehaviour<SurveySystem>
     {
         public List<Survey> AvailableSurveys = new List<Survey>();
+
+        void Start()
+        {
+            GetAvailableSurveys();
+        }
 
         public void GetAvailableSurveys()
         {
