@@ -85,7 +85,7 @@ public class RewardTests : TestBase
         root.SetActive(true);
         UnityHost.Run(0.2f);
         Assert.False(timedChest.ChestButton.interactable);
-        Assert.True(timedChest.TimeText.text.StartsWith("00:59:5"));
+        Assert.StartsWith("00:59:5", timedChest.TimeText.text);
         GameDatabase.HediyeSandigiSonVerilmeTarihi = DateTime.UtcNow.AddHours(-9);
         timedChest.enabled = false;
         timedChest.enabled = true;

@@ -82,7 +82,7 @@ public class TriggerTests : TestBase
         Core.Invoke(() => log += "later ", 1);
         UnityHost.Run(0.9f);
         Assert.True(shown[2].activeSelf);
-        Assert.False(log.Contains("later"));
+        Assert.DoesNotContain("later", log);
         UnityHost.Run(0.2f);
         root.SetActive(false);
         UnityHost.RegisterScene("Boot", () => { });
