@@ -1,19 +1,11 @@
 using Assets.Ralleria;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 using Xunit;
 
 public class MenuTests : TestBase
 {
     static Database GameDatabase => Database.Instance;
-
-    static void Tap(UnityAction action)
-    {
-        var button = Obj<Button>("tap");
-        UnityHost.Wire(button.onClick, action);
-        button.onClick.Invoke();
-    }
 
     static bool IsChildActive(GameObject parent, string childName) => parent.transform.Find(childName).gameObject.activeSelf;
 

@@ -4,20 +4,12 @@ using Assets.Ralleria;
 using Ralleria.Managers;
 using Ralleria.Objects;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 using Xunit;
 
 public class RewardTests : TestBase
 {
     static Database GameDatabase => Database.Instance;
-
-    static void Tap(UnityAction action)
-    {
-        var button = Obj<Button>("tap");
-        UnityHost.Wire(button.onClick, action);
-        button.onClick.Invoke();
-    }
 
     static (Button, Text, Text, Text, Image) ChestWidgets(GameObject root) =>
         (Obj<Button>("b", root), Obj<Text>("t", root), Obj<Text>("m", root), Obj<Text>("g", root), Obj<Image>("c", root));

@@ -1,6 +1,8 @@
 using System.Reflection;
 using Ralleria;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
 using Xunit;
 
 // The engine stand-in is one process-wide world.
@@ -43,6 +45,14 @@ public abstract class TestBase
         if (parent == null) go.SetActive(false);
         else go.transform.SetParent(parent.transform);
         return go;
+    }
+
+    /// <summary>A tap on a button wired to the action, as a scene's button would be.</summary>
+    protected static void Tap(UnityAction action)
+    {
+        var button = Obj<Button>("tap");
+        UnityHost.Wire(button.onClick, action);
+        button.onClick.Invoke();
     }
 
     protected static T Obj<T>(string name, GameObject parent = null) where T : Component
