@@ -23,6 +23,12 @@ public class AdmobModule : AdsModule
 
     public override string AdsPreLog => "[ADS-ADMOB] ";
 
+#if UNITY_IOS
+    const bool Ios = true;
+#else
+    const bool Ios = false;
+#endif
+
     static BannerView bannerView;
     static InterstitialAd intersView;
     static RewardBasedVideoAd rewardView;
@@ -69,13 +75,13 @@ public class AdmobModule : AdsModule
     /// </summary>
     public void Initiliaze()
     {
-        MobileAds.Initialize(AndroidAppID);
+        MobileAds.Initialize(Ios ? IosAppID : AndroidAppID);
 
         if (bannerView != null) bannerView.Destroy();
-        bannerView = new BannerView(AndroidBannerUnitId, AdSize.SmartBanner, AdPosition.Bottom);
+        bannerView = new BannerView(Ios ? IosBannerUnitId : AndroidBannerUnitId, AdSize.SmartBanner, AdPosition.Bottom);
 
         if (intersView != null) intersView.Destroy();
-        intersView = new InterstitialAd(AndroidIntersUnitId);
+        intersView = new InterstitialAd(Ios ? IosIntersUnitId : AndroidIntersUnitId);
 
         rewardView = RewardBasedVideoAd.Instance;
 
@@ -212,8 +218,7 @@ public class AdmobModule : AdsModule
             Debug.LogError(AdsPreLog + "RewardView Null !!!");
             return false;
         }
-        // The reward load always uses the Android unit ID, on every platform.
-        rewardView.LoadAd(GetRequest(), AndroidRewardUnitId);
+        rewardView.LoadAd(GetRequest(), Ios ? IosRewardUnitId : AndroidRewardUnitId);
         return true;
     }
 }

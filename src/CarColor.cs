@@ -16,6 +16,14 @@ public class CarColor : MonoBehaviour
         SingletonBehaviour<LevelLoader>.Instance.QualityChanged += ChangeColor;
     }
 
+    private void OnDestroy()
+    {
+        // The loader may go with the same scene.
+        LevelLoader levelLoader = SingletonBehaviour<LevelLoader>.Instance;
+        if (levelLoader)
+            levelLoader.QualityChanged -= ChangeColor;
+    }
+
     private void OnEnable()
     {
         StartCoroutine("ChangeColorCO");

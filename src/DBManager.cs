@@ -64,19 +64,15 @@ public class DBManager : MonoBehaviour
     void FBVer()
     {
         
-        // Rewards scale with GoldRate. For example, fg_facebook 100 at rate 2 adds 200 gold.
-        db.Gold += fg_facebook * Database.Instance.GoldRate;
         SosyalKontrol();
     }
     void INVer()
     {
-        db.Gold += fg_insta * Database.Instance.GoldRate;
         SosyalKontrol();
     }
     void ANVer()
     {
         
-        db.Gold += fg_anotherGame * Database.Instance.GoldRate;
         SosyalKontrol();
     }
 
@@ -86,14 +82,16 @@ public class DBManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The flag is set at once and the gold is paid three seconds later, so repeated taps pay only
-    /// once.
+    /// The flag is set and the gold paid at once, so repeated taps pay only once and a close right
+    /// after still keeps the gold; the buttons change three seconds later.
     /// </summary>
     public void GiftFacebook()
     {
         if (db.fg_facebook == false)
         {
             db.fg_facebook = true;
+            // Rewards scale with GoldRate. For example, fg_facebook 100 at rate 2 adds 200 gold.
+            db.Gold += fg_facebook * Database.Instance.GoldRate;
             Invoke("FBVer", 3f);
         }
     }
@@ -103,6 +101,7 @@ public class DBManager : MonoBehaviour
         if (db.fg_insta == false)
         {
             db.fg_insta = true;
+            db.Gold += fg_insta * Database.Instance.GoldRate;
             Invoke("INVer", 3f);
         }
     }
@@ -112,6 +111,7 @@ public class DBManager : MonoBehaviour
         if (db.fg_anotherGame == false)
         {
             db.fg_anotherGame = true;
+            db.Gold += fg_anotherGame * Database.Instance.GoldRate;
             Invoke("ANVer", 3f);
         }
     }

@@ -10,7 +10,7 @@ public class FBAnalitik : MonoBehaviour
 
     void Awake()
     {
-        if (!Instance) Instance = this; else Destroy(gameObject);
+        if (!Instance) Instance = this; else { Destroy(gameObject); return; }
         DontDestroyOnLoad(gameObject);
 
         if (FB.IsInitialized)

@@ -1,5 +1,6 @@
 using Firebase;
 using Firebase.Database;
+using Firebase.Extensions;
 using System.Collections;
 using System.Collections.Generic;
 using System;
@@ -75,8 +76,8 @@ public class FirebaseDatabaseScript : MonoBehaviour {
         {
             benRef = dbInstance.RootReference.Child(userDatas).Child(ID);
 
-            StopCoroutine(Al());
-            StartCoroutine(Al());
+            StopCoroutine("Al");
+            StartCoroutine("Al");
         }
         catch (Exception)
         {
@@ -92,7 +93,7 @@ public class FirebaseDatabaseScript : MonoBehaviour {
         if (serverTarih != string.Empty)
         {
             Debug.Log("Araba ve Ödül Sistemi Verileri Alınacak");
-            benRef.GetValueAsync().ContinueWith(task =>
+            benRef.GetValueAsync().ContinueWithOnMainThread(task =>
             {
                 if (task.IsFaulted)
                 {
@@ -240,7 +241,7 @@ public class FirebaseDatabaseScript : MonoBehaviour {
     void OylamalariAl()
     {
         Debug.Log("Oylama Sistemi Verileri Alınacak");
-        oyRef.GetValueAsync().ContinueWith(task =>
+        oyRef.GetValueAsync().ContinueWithOnMainThread(task =>
         {
             if (task.IsFaulted)
             {
@@ -275,9 +276,9 @@ public class FirebaseDatabaseScript : MonoBehaviour {
     {
         Debug.Log("Oylama Sistemi Kullanıcı Verileri Alınacak");
 
-        benRef.GetValueAsync().ContinueWith(task =>
+        benRef.GetValueAsync().ContinueWithOnMainThread(task =>
         {
-            if (task.IsCompleted)
+            if (!task.IsFaulted && task.IsCompleted)
             {
                 DataSnapshot snapshot = task.Result;
                 if (snapshot.HasChild("oyIndex"))
@@ -358,7 +359,7 @@ public class FirebaseDatabaseScript : MonoBehaviour {
     {
         if (oylamaAktif)
         {
-            oyRef.GetValueAsync().ContinueWith(task =>
+            oyRef.GetValueAsync().ContinueWithOnMainThread(task =>
             {
                 if (task.IsFaulted)
                 {
@@ -383,8 +384,8 @@ public class FirebaseDatabaseScript : MonoBehaviour {
                     }
 
                     benRef.Child("oyIndex").SetValueAsync(index);
-                    if (oyMiktari >= OylamaToplamlari[index])
-                        oyRef.Child(index.ToString()).SetValueAsync(oyMiktari);
+                    oyMiktari = snapshot.HasChild(index.ToString()) ? OylamaToplamlari[index] : 0;
+                    oyRef.Child(index.ToString()).SetValueAsync(oyMiktari + 1);
 
                     for (int i = 0; i < 4; i++)
                         oylamalar[i].ToplamOy(toplam);

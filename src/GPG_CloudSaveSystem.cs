@@ -66,7 +66,7 @@ public class GPG_CloudSaveSystem
 	private byte[] VeriyiAl()
     {
         // Cloud Save a eklenecek bilgilerle string olustur
-     	string Keyler = "Gold!Pearl!GoldRate!PearlRate!LifeRate!ADSEnabled!fg_facebook!fg_insta!fg_twitter!fg_youtube!fg_vote!fg_anotherGame!CurrentBus!video_odul_idh-8PBx7isoM!video_odul_idgOc1dAcfCfk!video_odul_idLkZaMJ-DLus!video_odul_id5Gtio4V1L3o!video_odul_idHT666XwJR2s!video_odul_id3qNjt04bpQM!video_odul_idzRpNirJfuzs!video_odul_idmdgljWs60hk!video_odul_idL62ueMB0E5E!QualityLevel!1Time_Class_para miktari!1Time_Class_languageselect!1Time_Class_blabal1!Time_Class_ULTRA!ilk_kalite!Lang!ControllerType!CurrentCamera!Mute!MuteMusic!";
+     	string Keyler = "Gold!Pearl!GoldRate!PearlRate!LifeRate!ADSEnabled!fg_facebook!fg_insta!fg_twitter!fg_youtube!fg_vote!fg_anotherGame!CurrentBus!video_odul_idh-8PBx7isoM!video_odul_idgOc1dAcfCfk!video_odul_idLkZaMJ-DLus!video_odul_id5Gtio4V1L3o!video_odul_idHT666XwJR2s!video_odul_id3qNjt04bpQM!video_odul_idzRpNirJfuzs!video_odul_idmdgljWs60hk!video_odul_idL62ueMB0E5E!QualityLevel!1Time_Class_para miktari!1Time_Class_languageselect!1Time_Class_blabal!1Time_Class_ULTRA!ilk_kalite!Lang!ControllerType!CurrentCamera!Mute!MuteMusic!";
         // The defaults here (Gold 2000, Pearl 50, CurrentCamera 1) are what gets saved for prefs
         // that were never set.
         string Valuelar2 = PlayerPrefs.GetInt("Gold", 2000) + "!" + PlayerPrefs.GetInt("Pearl", 50) + "!" + PlayerPrefs.GetInt("GoldRate", 1) + "!" + PlayerPrefs.GetInt("PearlRate", 1) + "!" + PlayerPrefs.GetInt("LifeRate", 1) +

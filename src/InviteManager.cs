@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Assets.Ralleria;
 using Ralleria;
+using Firebase.Extensions;
 using Firebase.Invites;
 using UnityEngine;
 using UnityEngine.Events;
@@ -16,7 +17,7 @@ public class InviteManager : SingletonBehaviour<InviteManager>
 {
     public string InviteTitle = "Real Car Parking 2";
     public string InviteMessage = "You really have to try this Game";
-    public string InviteImageUrl;
+    public string InviteImageUrl = "https://cdn.example/invite.jpg";
     public TextAsset InviteContent;
     [Multiline]
     public string InviteHtmlContent;
@@ -44,14 +45,10 @@ public class InviteManager : SingletonBehaviour<InviteManager>
         if (!string.IsNullOrEmpty(e.InvitationId))
         {
             Debug.Log("[INVITE] Invitation ID: " + e.InvitationId);
-            // The continuation runs on whatever thread completes the task, so InviteAccepted
-            // listeners may run off the Unity main thread.
             FirebaseInvites.ConvertInvitationAsync(e.InvitationId).
-            ContinueWith(OnInvitationConverted);
+            ContinueWithOnMainThread(OnInvitationConverted);
         }
-        // DeepLink is dereferenced without a null check, so an invite with no deep link throws
-        // before the log.
-        if (!string.IsNullOrEmpty(e.DeepLink.ToString()))
+        if (!string.IsNullOrEmpty(e.DeepLink?.ToString()))
         {
             Debug.Log("[INVITE] Deep Link: " + e.DeepLink);
         }
@@ -83,7 +80,7 @@ public class InviteManager : SingletonBehaviour<InviteManager>
         InviteTitle,
         InviteMessage,
         InviteMessage,
-        "https://cdn.example/invite.jpg",
+        InviteImageUrl,
         "Install",
         "https://invite.example/install");
     }
@@ -142,10 +139,8 @@ public class InviteManager : SingletonBehaviour<InviteManager>
         invite.AndroidPlatformClientId = Application.identifier;
 
         Debug.Log($"[INVITE] SendInvite 2\n{Utils.ToJson(invite, false)}");
-        // The continuation is not marshalled to the main thread, so the UnityEvents and analytics
-        // call below run on the task's thread.
         FirebaseInvites.SendInviteAsync(invite).
-        ContinueWith(s =>
+        ContinueWithOnMainThread(s =>
         {
             Debug.Log("[INVITE] ContinueWith()");
             try

@@ -156,7 +156,7 @@ public class LanguageSystem : SingletonBehaviour<LanguageSystem>
         if (!LanguageDataText)
             throw new UnityException(PreLog + "Dil Verisi Dosyası bulunamadı !!!");
 
-        var Lines = LanguageDataText.text.Split('\r', '\n');
+        var Lines = LanguageDataText.text.Replace("\r\n", "\n").Split('\r', '\n');
         // The first line sets the expected column count for every other line.
         int Columns = Lines[0].Split('@').Length;
 

@@ -349,7 +349,7 @@ public class StartPointScript : MonoBehaviour
             foreach (var item in GameConfigs.DontOpenWithNext)
             {
                 // A match returns here, so the achievement and analytics calls below do not run.
-                if (GameConfigs.Levels[index] == item) return;
+                if (newLevel == item) return;
             }
             Debug.Log("Sonraki kilidi açılan level=" + newLevel);
             d.addLevel(newLevel);

@@ -195,6 +195,9 @@ public class MenuTests : TestBase
         Tap(() => options.SetQuality(2));
         UnityHost.Run(0.2f);
         Assert.Equal(Color.red, car.sharedMaterial.color);
+        UnityEngine.Object.Destroy(car.gameObject);
+        UnityHost.Step();
+        Tap(() => options.SetQuality(3));
     }
 
     [Fact] // fill rate -1: shader 5, 64 MB give 0 on any cores; 5 used as 4; later runs keep it

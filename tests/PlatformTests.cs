@@ -98,6 +98,7 @@ public class PlatformTests : TestBase
         Database.Instance.addLevel("st2");
         Database.Instance.addBus(bus);
         PlayerPrefs.SetInt(material, 1);
+        PlayerPrefs.SetInt("1Time_Class_ULTRA", 1);
         var cloud = GPG_CloudSaveSystem.Instance;
         int saved = 0, read = 0;
         cloud.KayitDinle = () => saved++;
@@ -105,10 +106,12 @@ public class PlatformTests : TestBase
 
         cloud.OyunuKaydet();
         Database.Instance.Gold = 5;
+        PlayerPrefs.SetInt("1Time_Class_ULTRA", 0);
         cloud.KayitliOyunuYukle();
 
         Assert.Equal((1, 1), (saved, read));
         Assert.Equal(1234, Database.Instance.Gold);
+        Assert.Equal(1, PlayerPrefs.GetInt("1Time_Class_ULTRA"));
         string[] parts = cloud.okunanVeri.Split('#'), keys = parts[0].Split('!'), values = parts[1].Split('!');
         Assert.Equal(keys.Length, values.Length);
         Assert.Equal("1234", values[Array.IndexOf(keys, "Gold")]);

@@ -126,8 +126,8 @@ public class RewardTests : TestBase
         Assert.False(badge.activeSelf);
         Tap(databaseManager.GiftFacebook);
         Tap(databaseManager.GiftFacebook);
-        UnityHost.Run(3.1f);
         Assert.Equal(2500, GameDatabase.Gold);
+        UnityHost.Run(3.1f);
         Assert.True(databaseManager.SosyalButonlarKapali[0].activeSelf);
         Assert.False(databaseManager.SosyalButonlarAcik[0].activeSelf);
         Tap(warningGift.Gift);

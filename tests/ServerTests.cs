@@ -103,6 +103,11 @@ public class ServerTests : TestBase, IDisposable
         Assert.Equal("1", pm.CurrentUser.UserId);
         Assert.Equal("g-1", pm.CurrentUser.GooglePlayId);
         Assert.Equal("Driver g-1", Database.Instance.Username);
+
+        Debug.isDebugBuild = false;
+        UnityHost.PressKey(KeyCode.Alpha7);
+        UnityHost.Step();
+        Assert.Equal("Driver g-1", Database.Instance.Username);
     }
 
     [Fact]

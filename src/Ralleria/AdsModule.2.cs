@@ -137,7 +137,9 @@ namespace Ralleria
                 LoadBannerFromPlugin();
                 // Waits the retry delay before showing again, giving the reload time to finish.
                 yield return new WaitForSecondsRealtime(BannerLoadTryAgainSeconds);
-                ShowBannerFromPlugin();
+                // HideBanner may also run during this wait.
+                if (IsBannerShowing)
+                    ShowBannerFromPlugin();
             }
         }
 

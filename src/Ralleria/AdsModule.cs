@@ -101,7 +101,8 @@ namespace Ralleria
             {
                 LoadBannerFromPlugin();
                 yield return new WaitForSecondsRealtime(BannerLoadTryAgainSeconds);
-                ShowBannerFromPlugin();
+                if (IsBannerShowing)
+                    ShowBannerFromPlugin();
             }
         }
 

@@ -40,6 +40,8 @@ namespace UnityEngine
         public static void LogError(object message, Object context) => Write(LogType.Error, message);
         public static void LogException(Exception exception) => Write(LogType.Exception, exception);
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
+        /// <summary>True in a development build, as the host runs by default; false in a shipped one.</summary>
+        public static bool isDebugBuild { get; set; } = true;
     }
 
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }

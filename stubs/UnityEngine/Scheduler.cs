@@ -61,6 +61,7 @@ namespace UnityEngine
         /// <summary>Runs to the first yield at once, as Unity does.</summary>
         internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine)
         {
+            if (mb.destroyed) throw new System.NullReferenceException("The object of type '" + mb.GetType().Name + "' has been destroyed but you are still trying to access it.");
             if (routine == null) return null;
             if (!mb.gameObject.activeInHierarchy)
             {

@@ -15,7 +15,7 @@ namespace UnityEngine
 {
     public static class UnityHost
     {
-        /// <summary>Runs engine-thread work; a task continued while engine code runs lands here.</summary>
+        /// <summary>Runs engine-thread work: tasks continued on the main thread land here.</summary>
         sealed class EngineScheduler : TaskScheduler
         {
             internal readonly ConcurrentQueue<Task> queue = new ConcurrentQueue<Task>();
@@ -26,6 +26,7 @@ namespace UnityEngine
         }
 
         static readonly EngineScheduler engine = new EngineScheduler();
+        internal static TaskScheduler MainThread => engine;
         static readonly ConcurrentQueue<Action> dispatched = new ConcurrentQueue<Action>();
         static readonly SemaphoreSlim signal = new SemaphoreSlim(0);
         static readonly List<(string name, Action build)> scenes = new List<(string, Action)>();
@@ -75,6 +76,7 @@ namespace UnityEngine
             SystemInfo.graphicsMemorySize = 1024;
             SystemInfo.graphicsPixelFillrate = -1;
             QualitySettings.qualityLevel = 2;
+            Debug.isDebugBuild = true;
             Screen.width = 1920;
             Screen.height = 1080;
         }
@@ -117,14 +119,11 @@ namespace UnityEngine
         /// <summary>Thread-safe: the action runs on the engine thread during the next frame.</summary>
         public static void Dispatch(Action action) { dispatched.Enqueue(action); signal.Release(); }
 
-        /// <summary>Runs host code as engine code, so that tasks it continues come back to the engine thread.</summary>
+        /// <summary>Runs host code as engine code: this thread becomes the engine thread.</summary>
         public static void Do(Action action)
         {
-            if (TaskScheduler.Current == engine) { action(); return; }
             thread = Thread.CurrentThread;
-            var task = new Task(action);
-            task.RunSynchronously(engine);
-            task.GetAwaiter().GetResult();
+            action();
         }
 
         /// <summary>One frame: dispatched work, Start, Update, Invoke, coroutines, destroys, scene loads.</summary>

@@ -88,13 +88,14 @@ namespace Ralleria.Managers
             {
                 SurveySystem.Instance.GetAvailableSurveys();
             }
-            if (Input.GetKeyDown(KeyCode.Alpha6))
+            // The vote and the sample sign-in change real data, so a shipped build ignores them.
+            if (Debug.isDebugBuild && Input.GetKeyDown(KeyCode.Alpha6))
             {
                 SurveySystem.Instance.Vote(SURVEY_SOLUTION.FUN, voteId);
             }
 
 
-            if (Input.GetKeyDown(KeyCode.Alpha7))
+            if (Debug.isDebugBuild && Input.GetKeyDown(KeyCode.Alpha7))
             {
                 // Sets a sample id and name, then fires SignIn, which runs LoadUserData.
                 PlayerManager.Instance.CurrentUser.GooglePlayId = "gfake_google_pplay_id";
@@ -187,10 +188,7 @@ namespace Ralleria.Managers
 
             Manager.SetUserData(request).Then(response =>
             {
-                if (response.Success)
-                {
-                    OnUserDataSaved(response);
-                }
+                OnUserDataSaved(response);
             });
         }
 

@@ -65,7 +65,7 @@ namespace Ralleria.Objects
             {
                 Image = Sprite.Create(desc.image, new Rect(
                     0, 0,
-                    desc.image.width, desc.image.height), desc.image.texelSize / 2);
+                    desc.image.width, desc.image.height), new Vector2(0.5f, 0.5f));
             }
             Debug.Log("ACH " + Title + " " + CurrentValue);
         }
