@@ -71,7 +71,6 @@ namespace UnityEngine
     public class Texture : Object
     {
         public int width, height;
-        public Vector2 texelSize => new Vector2(1f / width, 1f / height);
     }
 
     public class Texture2D : Texture
