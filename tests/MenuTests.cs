@@ -40,7 +40,7 @@ public class MenuTests : TestBase
     }
 
     [Fact] // first run: language screen, sound on; menus after camera moves; later run: canvas at once
-    public void Job9_MainMenu()
+    public void MainMenuOpensMenusAfterTheirDelays()
     {
         var (menu, animator, canvas) = MainMenu();
         Assert.True(menu.firstScreen.activeSelf);
@@ -90,7 +90,7 @@ public class MenuTests : TestBase
     }
 
     [Fact] // tabs, quality, mute; one panel; pause holds like/vote gold, paid once; policy once
-    public void Job10_OptionsAndPanels()
+    public void OptionsTabsAndPanelsOpenOneAtATime()
     {
         var root = Obj("Menu");
         var options = root.AddComponent<OptionsMenuController>();
@@ -164,7 +164,7 @@ public class MenuTests : TestBase
     }
 
     [Fact] // fill rate 15000 at 1920x1080 gives level 4
-    public void Job27_QualityAndView()
+    public void QualitySetsViewDistanceAndMaterials()
     {
         SystemInfo.graphicsPixelFillrate = 15000;
         Assert.Equal(4, FirstRun());
@@ -215,7 +215,7 @@ public class MenuTests : TestBase
     }
 
     [Fact] // pearls, time left, version, horn, garage camera
-    public void Job29_Hud()
+    public void HudShowsPearlsTimeAndVersion()
     {
         var root = Obj("Hud");
         var startPoint = Obj<StartPointScript>("start", root);

@@ -12,8 +12,8 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Jobs 6 (Google Play sign-in and leaderboards), 7 (cloud saved game), 16 (in-app purchases),
-/// 21 (achievements), and the sign-in and billing rules they rest on.
+/// Google Play sign-in and leaderboards, the cloud saved game, in-app purchases, achievements,
+/// and the sign-in and billing rules they rest on.
 /// </summary>
 public class PlatformTests : TestBase
 {
@@ -37,7 +37,7 @@ public class PlatformTests : TestBase
     }
 
     [Fact]
-    public void Job6_GooglePlaySignInBuildsUserAndOpensLeaderboard()
+    public void GooglePlaySignInBuildsUserAndOpensLeaderboard()
     {
         PlayGamesPlatform.HostPlayer = Player;
         var boot = Obj("Boot");
@@ -85,7 +85,7 @@ public class PlatformTests : TestBase
     }
 
     [Fact]
-    public void Job7_CloudSaveWritesPayloadToSlotAndReadsItBack()
+    public void CloudSaveWritesPayloadToSlotAndReadsItBack()
     {
         PlayGamesPlatform.HostPlayer = Player;
         var boot = Obj("Boot");
@@ -138,7 +138,7 @@ public class PlatformTests : TestBase
     }
 
     [Fact]
-    public void Job16_PaidStarterPackCreditsItsItemsAndShowsOwned()
+    public void PaidStarterPackCreditsItsItemsAndShowsOwned()
     {
         var shop = Obj("Shop");
         var store = Shop(shop);
@@ -240,7 +240,7 @@ public class PlatformTests : TestBase
     }
 
     [Fact]
-    public void Job21_TrackersCompleteOrFailPerLevel_ProgressReported_PageOpens()
+    public void TrackersCompleteOrFailPerLevel_ProgressReported_PageOpens()
     {
         var sp = Level(0);
         var ach = AchievementManager.Instance.Achievements;

@@ -28,7 +28,7 @@ public class RewardTests : TestBase
     }
 
     [Fact] // rates 2 (gold), 3 (pearl); timed chest locks 8 h, books a notification; pearl chest free once, then priced
-    public void Job14_ChestsAndGifts()
+    public void ChestsAndGiftsPayAtTheirRates()
     {
         GameDatabase.GoldRate = 2;
         GameDatabase.PearlRate = 3;
@@ -91,7 +91,7 @@ public class RewardTests : TestBase
     }
 
     [Fact] // video, social, warning, cheat gold paid once each; daily countdown shows, then hides
-    public void Job15_SmallRewards()
+    public void SmallRewardsArePaidOnceEach()
     {
         GameDatabase.GoldRate = 2;
         var root = Obj("Menu");

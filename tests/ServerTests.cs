@@ -10,7 +10,8 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Jobs 3, 4, 5 and 8 against the game server stand-in, started on a free loopback port.
+/// Server profile sync, surveys and votes, server configuration and the cloud-or-local choice,
+/// run against the game server stand-in, started on a free loopback port.
 /// </summary>
 public class ServerTests : TestBase, IDisposable
 {

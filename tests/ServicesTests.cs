@@ -14,7 +14,7 @@ using UnityEngine.Analytics;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary> Jobs 17 (ads), 19 (notifications), 22 (analytics), 23 (invites). </summary>
+/// <summary> Ads, notifications, analytics and invites. </summary>
 public class ServicesTests : TestBase
 {
     readonly List<string> log = new List<string>();

@@ -41,7 +41,7 @@ public class TriggerTests : TestBase
     }
 
     [Fact] // triggers fire, conditions show children, Core.Invoke waits, scene loader keeps managers
-    public void Job28_Triggers()
+    public void TriggersFireAndConditionsShowChildren()
     {
         PlayerPrefs.SetString("LoadingLevel", "st2");
         var root = Obj("Scene");
@@ -136,7 +136,7 @@ public class TriggerTests : TestBase
     }
 
     [Fact] // ground snap, road re-parenting, cars to spawn points and back, agent run, remover
-    public void Job30_EditorTools()
+    public void EditorToolsPlaceObjects()
     {
         var car = Obj<CarColor>("ferrari");
         car.carColors = new[] { Color.red };
