@@ -53,7 +53,7 @@ public abstract class AchievementTracker : MonoBehaviour
     /// </summary>
     // ReSharper disable once PossibleNullReferenceException
     public Achievement LinkedAchievement =>
-        SingletonBehaviour<AchievementManager>.Instance?.Achievements.FirstOrDefault(a => a.Name == AchevementName);
+        AchievementManager.Instance?.Achievements.FirstOrDefault(a => a.Name == AchevementName);
 
     /// <summary>
     /// Eğer Bu Tracker Completed ise Tamamlandı demek
@@ -158,13 +158,13 @@ public abstract class AchievementTracker : MonoBehaviour
     
     private void Start()
     {
-        if (SingletonBehaviour<AchievementManager>.Instance)
-            SingletonBehaviour<AchievementManager>.Instance.Trackers.Add(this);
+        if (AchievementManager.Instance)
+            AchievementManager.Instance.Trackers.Add(this);
     }
 
     private void OnDestroy()
     {
-        if (SingletonBehaviour<AchievementManager>.Instance)
-            SingletonBehaviour<AchievementManager>.Instance.Trackers.Remove(this);
+        if (AchievementManager.Instance)
+            AchievementManager.Instance.Trackers.Remove(this);
     }
 }

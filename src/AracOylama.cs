@@ -18,7 +18,7 @@ public class AracOylama : MonoBehaviour
     public void OnEnable()
     {
         bool bulundu = false;
-        foreach (var survey in SingletonBehaviour<SurveySystem>.Instance.AvailableSurveys)
+        foreach (var survey in SurveySystem.Instance.AvailableSurveys)
         {
             foreach (var item in survey.Choices)
             {
@@ -43,11 +43,11 @@ public class AracOylama : MonoBehaviour
         else
         {
 
-            OyVerButon.interactable = !SingletonBehaviour<PlayerManager>.Instance.CurrentUser.VotedSurveys.Contains(SurveyId);
+            OyVerButon.interactable = !PlayerManager.Instance.CurrentUser.VotedSurveys.Contains(SurveyId);
         }
 
         // The voted panel is only switched on here, never off.
-        if (SingletonBehaviour<PlayerManager>.Instance.CurrentUser.VotedSurveyChoices.Contains(ChoiceId))
+        if (PlayerManager.Instance.CurrentUser.VotedSurveyChoices.Contains(ChoiceId))
         {
             OyVerildiPanel.SetActive(true);
         }
@@ -55,6 +55,6 @@ public class AracOylama : MonoBehaviour
 
     public void OyVer()
     {
-        SingletonBehaviour<SurveySystem>.Instance.Vote(SurveyId, ChoiceId);
+        SurveySystem.Instance.Vote(SurveyId, ChoiceId);
     }
 }

@@ -13,13 +13,13 @@ public class CarColor : MonoBehaviour
         // Integer Random.Range excludes the maximum, so index always fits carColors; an empty
         // array fails when applied.
         index = Random.Range(0, carColors.Length);
-        SingletonBehaviour<LevelLoader>.Instance.QualityChanged += ChangeColor;
+        LevelLoader.Instance.QualityChanged += ChangeColor;
     }
 
     private void OnDestroy()
     {
         // The loader may go with the same scene.
-        LevelLoader levelLoader = SingletonBehaviour<LevelLoader>.Instance;
+        LevelLoader levelLoader = LevelLoader.Instance;
         if (levelLoader)
             levelLoader.QualityChanged -= ChangeColor;
     }

@@ -56,7 +56,7 @@ public class Database
         set
         {
             PlayerPrefs.SetInt("QualityLevel", value);
-            SingletonBehaviour<LevelLoader>.Instance?.QualityChanged?.Invoke();
+            LevelLoader.Instance?.QualityChanged?.Invoke();
         }
     }
 

@@ -25,7 +25,7 @@ public class FreeMapCheck : MonoBehaviour
     {
         if (freeMapAcikMi == 1)
         {
-            SingletonBehaviour<LevelLoader>.Instance.OpenLevel("1", "fr");
+            LevelLoader.Instance.OpenLevel("1", "fr");
         }
         else
         {
@@ -42,7 +42,7 @@ public class FreeMapCheck : MonoBehaviour
             Database.Instance.Gold -= KacGold;
             kilit.SetActive(false);
             Database.Instance.FreeMap = 1;        
-            SingletonBehaviour<LevelLoader>.Instance.OpenLevel("1", "fr");
+            LevelLoader.Instance.OpenLevel("1", "fr");
         }
         else
         {

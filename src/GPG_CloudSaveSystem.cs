@@ -69,7 +69,7 @@ public class GPG_CloudSaveSystem
      	string Keyler = "Gold!Pearl!GoldRate!PearlRate!LifeRate!ADSEnabled!fg_facebook!fg_insta!fg_twitter!fg_youtube!fg_vote!fg_anotherGame!CurrentBus!video_odul_idh-8PBx7isoM!video_odul_idgOc1dAcfCfk!video_odul_idLkZaMJ-DLus!video_odul_id5Gtio4V1L3o!video_odul_idHT666XwJR2s!video_odul_id3qNjt04bpQM!video_odul_idzRpNirJfuzs!video_odul_idmdgljWs60hk!video_odul_idL62ueMB0E5E!QualityLevel!1Time_Class_para miktari!1Time_Class_languageselect!1Time_Class_blabal!1Time_Class_ULTRA!ilk_kalite!Lang!ControllerType!CurrentCamera!Mute!MuteMusic!";
         // The defaults here (Gold 2000, Pearl 50, CurrentCamera 1) are what gets saved for prefs
         // that were never set.
-        string Valuelar2 = PlayerPrefs.GetInt("Gold", 2000) + "!" + PlayerPrefs.GetInt("Pearl", 50) + "!" + PlayerPrefs.GetInt("GoldRate", 1) + "!" + PlayerPrefs.GetInt("PearlRate", 1) + "!" + PlayerPrefs.GetInt("LifeRate", 1) +
+        string Valuelar = PlayerPrefs.GetInt("Gold", 2000) + "!" + PlayerPrefs.GetInt("Pearl", 50) + "!" + PlayerPrefs.GetInt("GoldRate", 1) + "!" + PlayerPrefs.GetInt("PearlRate", 1) + "!" + PlayerPrefs.GetInt("LifeRate", 1) +
           "!" + PlayerPrefs.GetInt("ADSEnabled", 1) + "!" + PlayerPrefs.GetInt("fg_facebook") + "!" + PlayerPrefs.GetInt("fg_insta") + "!" + PlayerPrefs.GetInt("fg_twitter") + "!" + PlayerPrefs.GetInt("fg_youtube") + "!" + PlayerPrefs.GetInt("fg_vote") + "!" + PlayerPrefs.GetInt("fg_anotherGame") +
                       "!" + PlayerPrefs.GetInt("CurrentBus", 0) + "!" + PlayerPrefs.GetInt("video_odul_idh-8PBx7isoM") + "!" + PlayerPrefs.GetInt("video_odul_idgOc1dAcfCfk") + "!" + PlayerPrefs.GetInt("video_odul_idLkZaMJ-DLus") +
                       "!" + PlayerPrefs.GetInt("video_odul_id5Gtio4V1L3o") + "!" + PlayerPrefs.GetInt("video_odul_idHT666XwJR2s") + "!" + PlayerPrefs.GetInt("video_odul_id3qNjt04bpQM") + "!" + PlayerPrefs.GetInt("video_odul_idzRpNirJfuzs") + "!" + PlayerPrefs.GetInt("video_odul_idmdgljWs60hk") +
@@ -83,12 +83,12 @@ public class GPG_CloudSaveSystem
 			// The prefix marks the entry type for VeriyiYaz: '*' is a level, '?' a bus, '&' a
 			// material pref. For levels and buses the value repeats the name.
 			Keyler+="*"+level+"!";
-			Valuelar2 +=level+"!";
+			Valuelar +=level+"!";
          }
          foreach (string bus in Database.Instance.Busses)
          {
 			Keyler+="?"+bus+"!";
-			Valuelar2+=bus+"!";
+			Valuelar+=bus+"!";
          }	
 	
 	
@@ -102,19 +102,19 @@ public class GPG_CloudSaveSystem
                  if (mat == 1)
                  {
                      Keyler+="&"+"Car_" + GameConfigs.GetBusID(bus) + "_Material_" + i+"!";
-                     Valuelar2+=mat+"!";
+                     Valuelar+=mat+"!";
                  }
              }
          }
  		// Both strings always end in '!', so dropping the last character keeps Split from
  		// producing an empty final element.
  		Keyler=Keyler.Substring(0, Keyler.Length -1);
-		Valuelar2=Valuelar2.Substring(0, Valuelar2.Length -1);
+		Valuelar=Valuelar.Substring(0, Valuelar.Length -1);
 
 		Debug.Log("Keyler="+Keyler);
-		Debug.Log("Valuelar="+Valuelar2);
+		Debug.Log("Valuelar="+Valuelar);
 
-		veri = Keyler+"#"+Valuelar2;
+		veri = Keyler+"#"+Valuelar;
 
 
 

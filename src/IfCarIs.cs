@@ -11,9 +11,9 @@ public class IfCarIs : MonoBehaviour
     /// </summary>
     private void Update()
     {
-        foreach (Transform go in transform)
+        foreach (Transform child in transform)
         {
-            go.gameObject.SetActive(GameConfigs.Busses[marketing.selectedBusIndex] == car);
+            child.gameObject.SetActive(GameConfigs.Busses[marketing.selectedBusIndex] == car);
         }
     }
 }

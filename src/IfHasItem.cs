@@ -18,10 +18,10 @@ public class IfHasItem : IAPProcesser
             Invoke("Check", 1);
             return;
         }
-        foreach (Transform go in transform)
+        foreach (Transform child in transform)
         {
             // Children show when the item is owned, or when it isn't if hasNot is set.
-            go.gameObject.SetActive(IAPMarketing.instance.isOwned(item) != hasNot);
+            child.gameObject.SetActive(IAPMarketing.instance.isOwned(item) != hasNot);
         }
     }
     public override void Process(string item)

@@ -195,7 +195,7 @@ public static class LocalizedExt
         if (string.IsNullOrWhiteSpace(str))
             text.text = str;
         else
-            text.text = SingletonBehaviour<LanguageSystem>.Instance.GetString(str);
+            text.text = LanguageSystem.Instance.GetString(str);
     }
 
 }

@@ -21,7 +21,7 @@ public static class MathUtils
 	public static int[] MixedNumbers(int from, int to)
 	{
 		int[] array = MathUtils.Range(from, to);
-		array.Shuffle<int>();
+		array.Shuffle();
 		return array;
 	}
 }

@@ -38,9 +38,8 @@ public class OptionsMenuController : MonoBehaviour
 
     public void SetQuality(int index)
     {
-        Database data = Database.Instance;
         // Stores the level only; Unity's quality setting is not changed here.
-        data.QualityLevel = index;
+        Database.Instance.QualityLevel = index;
     }
 
     public void Pause()

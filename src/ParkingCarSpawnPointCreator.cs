@@ -43,7 +43,7 @@ public class ParkingCarSpawnPointCreator : MonoBehaviour
         {
             SpawnPoints.Add(x);
         });
-        SpawnPoints.ForEach(SpawnPoint => SpawnPoint.ReplaceWithCars());
+        SpawnPoints.ForEach(spawnPoint => spawnPoint.ReplaceWithCars());
         SpawnPoints.Clear();
         
         Cars.Clear();
@@ -61,7 +61,7 @@ public class ParkingCarSpawnPointCreator : MonoBehaviour
         {
             SpawnPoints.Add(x);
         });
-        SpawnPoints.ForEach(SpawnPoint => SpawnPoint.ReplaceWithCars(0));
+        SpawnPoints.ForEach(spawnPoint => spawnPoint.ReplaceWithCars(0));
         SpawnPoints.Clear();
         
         Cars.Clear();

@@ -37,12 +37,12 @@ public class QuestionObject : MonoBehaviour
 	{
 		// Relabels through the same mapping, so each text stays on the button that carries its
 		// click handler.
-		SingletonBehaviour<LanguageSystem>.Instance.OnLanguageChanged += delegate(LanguageSystem.Language l)
+		LanguageSystem.Instance.OnLanguageChanged += delegate(LanguageSystem.Language l)
 		{
 			this.QuestionText.localizedText(this.question.QuestionStr);
 			for (int i = 0; i < this.question.Answers.Length; i++)
 			{
-				LocalizedExt.localizedText(this.AnswerText[this.mixedIndexes[i]], this.question.Answers[i].Str);
+				this.AnswerText[this.mixedIndexes[i]].localizedText(this.question.Answers[i].Str);
 			}
 		};
 	}
@@ -65,16 +65,16 @@ public class QuestionObject : MonoBehaviour
 		this.mixedIndexes = MathUtils.MixedNumbers(0, que.Answers.Length);
 		for (int j = 0; j < que.Answers.Length; j++)
 		{
-			LocalizedExt.localizedText(this.AnswerText[this.mixedIndexes[j]], que.Answers[j].Str);
+			this.AnswerText[this.mixedIndexes[j]].localizedText(que.Answers[j].Str);
 			this.AnswerImage[this.mixedIndexes[j]].gameObject.SetActive(que.Answers[j].Sprite);
 			this.AnswerImage[this.mixedIndexes[j]].sprite = que.Answers[j].Sprite;
 			if (j == 0)
 			{
-				this.AnswerButton[this.mixedIndexes[j]].onClick.AddListener(new UnityAction(this.TrueAnswered));
+				this.AnswerButton[this.mixedIndexes[j]].onClick.AddListener(this.TrueAnswered);
 			}
 			else
 			{
-				this.AnswerButton[this.mixedIndexes[j]].onClick.AddListener(new UnityAction(this.FalseAnswered));
+				this.AnswerButton[this.mixedIndexes[j]].onClick.AddListener(this.FalseAnswered);
 			}
 		}
 	}
@@ -82,22 +82,22 @@ public class QuestionObject : MonoBehaviour
 	private void TrueAnswered()
 	{
 		// Disables only the buttons in use, so no second answer is taken.
-		foreach (int num in this.mixedIndexes)
+		foreach (int buttonIndex in this.mixedIndexes)
 		{
-			this.AnswerButton[num].interactable = false;
+			this.AnswerButton[buttonIndex].interactable = false;
 		}
 		CConsole.Log("Correct Answer ", Color.green);
-		SingletonBehaviour<TestingSystem>.Instance.OnCorrectAnswered(this);
+		TestingSystem.Instance.OnCorrectAnswered(this);
 	}
 
 	private void FalseAnswered()
 	{
-		foreach (int num in this.mixedIndexes)
+		foreach (int buttonIndex in this.mixedIndexes)
 		{
-			this.AnswerButton[num].interactable = false;
+			this.AnswerButton[buttonIndex].interactable = false;
 		}
 		CConsole.Log("Wrong Answer ", Color.red);
-		SingletonBehaviour<TestingSystem>.Instance.OnWrongAnswered(this);
+		TestingSystem.Instance.OnWrongAnswered(this);
 	}
 
 	private void ResetButtons()
@@ -120,10 +120,10 @@ public class QuestionObject : MonoBehaviour
 
 	private void SetButtonColor(Button buttonToShow)
 	{
-		int num = Array.IndexOf<Button>(this.AnswerButton, buttonToShow);
-		buttonToShow.image.color = ((this.mixedIndexes[0] == num) ? this.CorrectAnswerColor : this.WrongAnswerColor);
+		int clickedIndex = Array.IndexOf(this.AnswerButton, buttonToShow);
+		buttonToShow.image.color = ((this.mixedIndexes[0] == clickedIndex) ? this.CorrectAnswerColor : this.WrongAnswerColor);
 		// On a wrong pick, the correct button is also shown in green.
-		if (this.mixedIndexes[0] != num)
+		if (this.mixedIndexes[0] != clickedIndex)
 		{
 			this.AnswerButton[this.mixedIndexes[0]].image.color = this.CorrectAnswerColor;
 		}

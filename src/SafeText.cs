@@ -9,9 +9,9 @@ public class SafeText
     public Text text;
     public string first;
 
-    public SafeText(Text t, string f)
+    public SafeText(Text text, string first)
     {
-        text = t;
-        first = f;
+        this.text = text;
+        this.first = first;
     }
 }

@@ -38,7 +38,7 @@ public class ScoreManager : SingletonBehaviour<ScoreManager>
 
     public void ShowScoreBoard(string tableName)
     {
-        ShowScoreBoard(ScoreTables.Find((ScoreTable st) => st.Name == tableName));
+        ShowScoreBoard(ScoreTables.Find(st => st.Name == tableName));
     }
 
     void ShowScoreBoard(ScoreTable table)

@@ -6,7 +6,7 @@ using Assets.Ralleria;
 //Çalışma mantığı :
 //Başlangıç noktasına spawn olan otobüs önündeki 
 //Çarptı ise collide() ile can düşürür..
-//Zaman bittiyse Lose() metoduna çaðrýlýyor.
+//Zaman bittiyse Lose() metoduna çağrılıyor.
 //kazandıysa Win() metotuna.
 public class StartPointScript : MonoBehaviour
 {
@@ -66,8 +66,7 @@ public class StartPointScript : MonoBehaviour
             // Araç 
             this.bus = Instantiate(Resources.Load(GameConfigs.Busses[Database.Instance.CurrentBus])) as GameObject;
             MaterialLoader loader = this.bus.GetComponent<MaterialLoader>();
-            int i = loader.GetAktifMaterial();
-            loader.LoadMaterial(i, false);
+            loader.LoadMaterial(loader.GetAktifMaterial(), false);
             //-------
         }
         if (this.input != null)
@@ -122,7 +121,7 @@ public class StartPointScript : MonoBehaviour
             this.gain = 0;
         }
 
-        SingletonBehaviour<AnalyticsManager>.Instance.Log("LevelStarted", "name", PlayerPrefs.GetString("LoadingLevel"));
+        AnalyticsManager.Instance.Log("LevelStarted", "name", PlayerPrefs.GetString("LoadingLevel"));
 
     }
 
@@ -176,7 +175,7 @@ public class StartPointScript : MonoBehaviour
             busStops[busStopIndex].GetComponent<BusStopScript>().enabled = true;
             busStops[busStopIndex].GetComponent<BusStopScript>().area.Activate();
         }
-        SingletonBehaviour<AchievementManager>.Instance?.OnLevelStarted();
+        AchievementManager.Instance?.OnLevelStarted();
     }
 
 
@@ -295,14 +294,13 @@ public class StartPointScript : MonoBehaviour
         bus.GetComponentInChildren<SensorScript>().mute = true;
 
         int wingain = gain * d.GoldRate;
-        int gothis = wingain;
 
-        d.Gold += gothis;
+        d.Gold += wingain;
 
         canvas.SetActive(true);
         winScreen.SetActive(true);
 
-        winScreenGainText.GetComponent<Text>().text = gothis.ToString();
+        winScreenGainText.GetComponent<Text>().text = wingain.ToString();
 
         camera.SetActive(true);
         Debug.Log("kazandın");
@@ -373,11 +371,11 @@ public class StartPointScript : MonoBehaviour
         canvas.SetActive(true);
         loseScreen.gameObject.SetActive(true);
 
-        LoseReason l = FindObjectOfType<LoseReason>();
+        LoseReason loseReason = FindObjectOfType<LoseReason>();
 
         // A LoseReason must exist in the scene when the reason is a crash.
         if (reason == Reason.collide)
-            l.ShowReason(reason);
+            loseReason.ShowReason(reason);
 
         if (loseScreenGainText != null)
             loseScreenGainText.GetComponent<Text>().text = gain.ToString();
@@ -418,9 +416,9 @@ public class StartPointScript : MonoBehaviour
         Time.timeScale = 1;
         loseScreen.SetActive(false);
 
-        float time = 30f;
-        this.endingTime += time;
-        Invoke("TimeOut", time);
+        float extraSeconds = 30f;
+        this.endingTime += extraSeconds;
+        Invoke("TimeOut", extraSeconds);
 
     }
 

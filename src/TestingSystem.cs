@@ -53,7 +53,7 @@ public class TestingSystem : SingletonBehaviour<TestingSystem>
 		this.currentIndex = 0;
 		this.Show(this.currentTestIndexes[this.currentIndex]);
 		Debug.Log("[TESTING] Started, Question Count: " + questionCount);
-		SingletonBehaviour<AnalyticsManager>.Instance.Log("Test" + questionCount + "_Started");
+		AnalyticsManager.Instance.Log("Test" + questionCount + "_Started");
 	}
 
 	public void FinishTest()
@@ -63,12 +63,12 @@ public class TestingSystem : SingletonBehaviour<TestingSystem>
 		if (this.currentTestIndexes.Length == 5)
 		{
 			this.OnCompleted5.Invoke();
-			SingletonBehaviour<AnalyticsManager>.Instance.Log("Test5_Completed");
+			AnalyticsManager.Instance.Log("Test5_Completed");
 		}
 		if (this.currentTestIndexes.Length == 30)
 		{
 			this.OnCompleted30.Invoke();
-			SingletonBehaviour<AnalyticsManager>.Instance.Log("Test30_Completed");
+			AnalyticsManager.Instance.Log("Test30_Completed");
 		}
 		this.currentIndex = 0;
 	}

@@ -54,21 +54,21 @@ namespace Objects
             Debug.Log("User Init From Facebook ");
         }
 
-        public UserData(PlayGamesPlatform userData)
+        public UserData(PlayGamesPlatform platform)
         {
-            Debug.Log(Utils.ToJson(userData));
+            Debug.Log(Utils.ToJson(platform));
 
-            if (!string.IsNullOrEmpty(GooglePlayId) && GooglePlayId != userData.GetUserId())
+            if (!string.IsNullOrEmpty(GooglePlayId) && GooglePlayId != platform.GetUserId())
             {
                 PlayerManager.Instance.UserChanged.Invoke();
                 Debug.Log("User Changed (GooglePlay)");
             }
 
-            GooglePlayId = userData.GetUserId() ?? string.Empty;
+            GooglePlayId = platform.GetUserId() ?? string.Empty;
 
-            Database.Instance.Username = userData.GetUserDisplayName() ?? "Driver";
+            Database.Instance.Username = platform.GetUserDisplayName() ?? "Driver";
             // Email may stay null, unlike Username which falls back to "Driver".
-            Database.Instance.Email = userData.GetUserEmail() ?? null;
+            Database.Instance.Email = platform.GetUserEmail();
 
             Debug.Log($"User Init From GooglePlay \n{Utils.ToJson(this, false)}");
         }
@@ -118,15 +118,15 @@ namespace Objects
                 bool sameUser = IsSameUser(FacebookId, GameCenterId, GooglePlayId, json.Value<string>("facebook_id"), json.Value<string>("apple_game_center_id"), json.Value<string>("google_play_id"));
 
 
-                UserId = (string)json.Value<string>("id");
+                UserId = json.Value<string>("id");
 
                 // A missing server id keeps the local one instead of clearing it.
-                FacebookId = (string)json.Value<string>("facebook_id") ?? FacebookId;
-                GameCenterId = (string)json.Value<string>("apple_game_center_id") ?? GameCenterId;
-                GooglePlayId = (string)json.Value<string>("google_play_id") ?? GooglePlayId;
+                FacebookId = json.Value<string>("facebook_id") ?? FacebookId;
+                GameCenterId = json.Value<string>("apple_game_center_id") ?? GameCenterId;
+                GooglePlayId = json.Value<string>("google_play_id") ?? GooglePlayId;
 
-                Database.Instance.Username = (string)json.Value<string>("adi");
-                Database.Instance.Email = (string)json.Value<string>("mail");
+                Database.Instance.Username = json.Value<string>("adi");
+                Database.Instance.Email = json.Value<string>("mail");
 
                 // The server's votes replace the listed ones; a missing "anketler" key throws and
                 // aborts the rest.
@@ -161,7 +161,7 @@ namespace Objects
                 // keep the local save.
                 if (ServerSaveVersiyon > Database.Instance.LocalKayitVersiyon)
                 {
-                    GameDataJson = (string)json.Value<string>("data_oyun");
+                    GameDataJson = json.Value<string>("data_oyun");
                     Debug.LogWarning("[USERDATA] Sunucu Kayıt No daha büyük " + ServerSaveVersiyon + " " + Database.Instance.LocalKayitVersiyon);
                 }
                 else

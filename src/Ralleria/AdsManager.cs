@@ -62,7 +62,7 @@ namespace Ralleria
 
 
         }
-        public void ShowReward(UnityAction a)
+        public void ShowReward(UnityAction onRewarded)
         {
             Modules.ForEach(m =>
             {
@@ -71,14 +71,14 @@ namespace Ralleria
             });
             Modules.ForEach(m =>
             {
-                m.OnRewarded.AddListener(a);
+                m.OnRewarded.AddListener(onRewarded);
             });
-            // This is added after a, so a runs first and is then removed, making it fire once per
-            // request. The remover itself stays until the next ShowReward clears it.
+            // This is added after onRewarded, so onRewarded runs first and is then removed, making it
+            // fire once per request. The remover itself stays until the next ShowReward clears it.
             Modules.ForEach(m =>
             {
                 m.OnRewarded.AddListener(() => {
-                    m.OnRewarded.RemoveListener(a);
+                    m.OnRewarded.RemoveListener(onRewarded);
                 });
             });
             Modules.ForEach(m => m.ShowReward());

@@ -162,7 +162,7 @@ namespace Ralleria
             Invoke("LoadReward", RewardLoadTryAgainSeconds);
         }
 
-        protected virtual void Log(AdType t, AdEventType e , params string[] more)
+        protected virtual void Log(AdType adType, AdEventType eventType , params string[] more)
         {
             // With no network nothing is logged at all, including the extra lines passed in more.
             if (Application.internetReachability == NetworkReachability.NotReachable)
@@ -172,7 +172,7 @@ namespace Ralleria
 
             if (LogEveryting)
             {
-                Debug.Log(AdsPreLog + "\t\t" + t + "\t\t" + e);
+                Debug.Log(AdsPreLog + "\t\t" + adType + "\t\t" + eventType);
             }
             // Extra lines are written even when LogEveryting is off.
             foreach (var item in more)

@@ -184,19 +184,19 @@ namespace Ralleria
         /// the same ad type. For example, Banner TryShow, TryShow, Loaded logs only TryShow and
         /// Loaded.
         /// </summary>
-        protected virtual void Log(AdType t, AdEventType e, params string[] more)
+        protected virtual void Log(AdType adType, AdEventType eventType, params string[] more)
         {
             if (Application.internetReachability == NetworkReachability.NotReachable)
                 return;
             AdEventType lastlog;
-            if (lastLogs.TryGetValue(t, out lastlog) && lastlog == e)
+            if (lastLogs.TryGetValue(adType, out lastlog) && lastlog == eventType)
             {
                 return;
             }
-            if (LogEveryting) Debug.Log(AdsPreLog + "\t\t" + t + "\t\t" + e);
+            if (LogEveryting) Debug.Log(AdsPreLog + "\t\t" + adType + "\t\t" + eventType);
             // The extra lines are printed only when the event itself was new, and they do not
             // depend on LogEveryting.
-            Dictionaries.AddOrChange(lastLogs, t, e);
+            Dictionaries.AddOrChange(lastLogs, adType, eventType);
             foreach (var l in more)
                 Debug.Log(AdsPreLog + "\t\t" + l);
         }

@@ -11,13 +11,13 @@ namespace Ralleria
     public class
         Core : SingletonBehaviour<Core>
     {
-        public static void Invoke(Action a, float delay = 0)
+        public static void Invoke(Action action, float delay = 0)
         {
             // Coroutines run on the singleton, so they survive the caller being destroyed.
-            Instance.StartCoroutine(Instance.InvokeCo(a, delay));
+            Instance.StartCoroutine(Instance.InvokeCo(action, delay));
         }
 
-        IEnumerator InvokeCo(Action a, float delay)
+        IEnumerator InvokeCo(Action action, float delay)
         {
             // Realtime wait ignores Time.timeScale, so delayed actions still fire while the game
             // is paused; zero or negative delay still defers one frame.
@@ -26,7 +26,7 @@ namespace Ralleria
             else
                 yield return null;
 
-            a();
+            action();
         }
     }
 }

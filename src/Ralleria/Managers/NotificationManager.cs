@@ -81,8 +81,8 @@ namespace Ralleria.Managers
             {
                 // Translation index 0 is skipped because English uses the raw Title and Message;
                 // the lists need at least 12 entries or indexing throws.
-                var titles = SingletonBehaviour<LanguageSystem>.Instance.FindTranslations(notif.Title);
-                var messages = SingletonBehaviour<LanguageSystem>.Instance.FindTranslations(notif.Message);
+                var titles = LanguageSystem.Instance.FindTranslations(notif.Title);
+                var messages = LanguageSystem.Instance.FindTranslations(notif.Message);
                 // Keys must match OneSignal language codes; the order of indices 1 to 11 must
                 // match LanguageSystem.Language's order.
                 var headings = new Dictionary<string, string>()
