@@ -8,8 +8,7 @@ using Debug = UnityEngine.Debug;
 
 namespace Ralleria
 {
-    public class
-        Core : SingletonBehaviour<Core>
+    public class Core : SingletonBehaviour<Core>
     {
         public static void Invoke(Action action, float delay = 0)
         {
